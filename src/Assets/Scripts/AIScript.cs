@@ -1,0 +1,4 @@
+public class AIScript {
+	public float aiSpeedEasy, aiSpeedMedium, aiSpeedHard;
+	public float reachRadX, reachRadY;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PaddleAnimScript {
+	Vector3 velToApply = Vector3.zero;
+
+	public void setVelToApply(Vector3 vel){
+		velToApply = vel;
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as a new run of the program would: the game's static state as a new process
+// has it, the engine stand-in reset, and the example's scenes from "Splash".
+static class Game
+{
+    public static string newFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "mtt3d-tests", Guid.NewGuid().ToString());
+    }
+
+    public static Host start(string dataPath)
+    {
+        ChampionshipData.persistData = null;
+        ChampionshipData.persistDataTrophy = null;
+        GameScript2.gameCount = 0;
+        ButtonClickProcessor.multLoad = false;
+        ButtonClickProcessor.startMatchAfterTraining = false;
+        TrainingScreenScript.showWelcome = true;
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        AndroidJavaObject.calls.Clear();
+        UnityEngine.Random.InitState(7);
+        return new Host(dataPath);
+    }
+
+    // A host already in the main menu, past the analytics agreement.
+    public static Host atMenu(string dataPath)
+    {
+        Host host = start(dataPath);
+        host.command("wait 2");
+        if (AnalyticsScript.agreementData.getFirstStart())
+        {
+            host.command("click ButtonClickProcessor.analyticsAgreementDisagreeClick");
+            host.command("wait 1");
+            host = start(dataPath);
+            host.command("wait 2");
+        }
+        return host;
+    }
+
+    public static T find<T>() where T : Component
+    {
+        T found = null;
+        foreach (GameObject o in PlayerLoop.allObjects)
+            if (o.GetComponent<T>() != null) found = o.GetComponent<T>();
+        return found;
+    }
+}
