@@ -56,8 +56,8 @@ public static class Scenes
     // The table scene: "game" for every kind of match, "trainingScene" with the tutorial on the ball.
     static void table(bool training)
     {
-        PhysicMaterial ballPhysic = new PhysicMaterial { name = "ballPhysic", bounciness = 0.9f };
-        PhysicMaterial tablePhysic = new PhysicMaterial { name = "tablePhysic", bounciness = 0.9f };
+        PhysicMaterial ballPhysic = new PhysicMaterial { name = "ballPhysic", bounciness = 0.67f };
+        PhysicMaterial tablePhysic = new PhysicMaterial { name = "tablePhysic", bounciness = 0.67f };
         GameObject table = cube("Table", new Vector3(0f, 0.745f, 0f), new Vector3(1.525f, 0.03f, 2.74f), true);
         table.tag = "Table";
         table.GetComponent<Collider>().material = tablePhysic;
@@ -85,8 +85,8 @@ public static class Scenes
         gS2.enemyPaddleG = cube("enemyPaddleG", new Vector3(0f, 0.95f, 1.55f), new Vector3(0.15f, 0.15f, 0.01f), false);
         gS2.playerPaddleG.transform.rotation = gS2.enemyPaddleG.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
         gS2.paddleHand = cube("paddleHand", new Vector3(0f, 0.85f, -1.6f), new Vector3(0.03f, 0.1f, 0.03f), false);
-        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 0.95f, -1.55f), new Vector3(0.5f, 0.6f, 0.3f), true);
-        gS2.enemyPaddle = cube("EnemyPaddleCollider", new Vector3(0f, 0.95f, 1.55f), new Vector3(0.5f, 0.6f, 0.3f), true);
+        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 0.95f, -1.55f), new Vector3(0.3f, 0.6f, 0.3f), true);
+        gS2.enemyPaddle = cube("EnemyPaddleCollider", new Vector3(0f, 0.95f, 1.55f), new Vector3(0.3f, 0.6f, 0.3f), true);
         gS2.plPadCol.GetComponent<Collider>().isTrigger = gS2.enemyPaddle.GetComponent<Collider>().isTrigger = true;
         gS2.cam = camera("cam", new Vector3(0f, 1.5f, -2.6f), new Vector3(0f, 0.76f, 1.37f));
         split.cam2 = camera("cam2", new Vector3(0f, 1.5f, 2.6f), new Vector3(0f, 0.76f, -1.37f));
@@ -153,6 +153,12 @@ public static class Scenes
             tutorial.rightServeCube = cube("rightServeCube", new Vector3(0.4f, 0.765f, 0.7f), new Vector3(0.6f, 0.01f, 1f), true);
             tutorial.leftDummyPadPos = cube("leftDummyPadPos", new Vector3(-0.5f, 0.95f, 1.55f), Vector3.one, false);
             tutorial.rightDummyPadPos = cube("rightDummyPadPos", new Vector3(0.5f, 0.95f, 1.55f), Vector3.one, false);
+        }
+        else
+        {
+            foreach (FieldInfo field in typeof(GameScript2).GetFields())
+                if (field.Name.StartsWith("training") && field.FieldType == typeof(GameObject))
+                    ((GameObject)field.GetValue(gS2)).SetActive(false);
         }
     }
 
