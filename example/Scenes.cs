@@ -56,12 +56,12 @@ public static class Scenes
     // The table scene: "game" for every kind of match, "trainingScene" with the tutorial on the ball.
     static void table(bool training)
     {
-        PhysicMaterial ballPhysic = new PhysicMaterial { name = "ballPhysic", bounciness = 0.67f };
-        PhysicMaterial tablePhysic = new PhysicMaterial { name = "tablePhysic", bounciness = 0.67f };
+        PhysicMaterial ballPhysic = new PhysicMaterial { name = "ballPhysic", bounciness = 0.85f };
+        PhysicMaterial tablePhysic = new PhysicMaterial { name = "tablePhysic", bounciness = 0.85f };
         GameObject table = cube("Table", new Vector3(0f, 0.745f, 0f), new Vector3(1.525f, 0.03f, 2.74f), true);
         table.tag = "Table";
         table.GetComponent<Collider>().material = tablePhysic;
-        GameObject ball = cube("Ball", new Vector3(0f, 1f, -1.45f), new Vector3(0.04f, 0.04f, 0.04f), true);
+        GameObject ball = cube("Ball", new Vector3(0f, 1f, -1.45f), new Vector3(0.06f, 0.06f, 0.06f), true);
         ball.tag = "Ball";
         ball.GetComponent<Collider>().material = ballPhysic;
         ball.AddComponent<Rigidbody>();

@@ -51,3 +51,17 @@ static class Game
         return found;
     }
 }
+
+static class QuickGame
+{
+    // From the main menu into a quick game at that difficulty (quickGameDiffEasy, ...Medium, ...Hard).
+    public static GameScript2 start(Host host, string difficulty)
+    {
+        host.command("click ButtonClickProcessor.quickGameClick");
+        host.command("click ButtonClickProcessor." + difficulty);
+        host.command("click ButtonClickProcessor.plCountryClickProc 3");
+        host.command("click ButtonClickProcessor.qgStartClick");
+        host.command("wait 1");
+        return Game.find<GameScript2>();
+    }
+}
