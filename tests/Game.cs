@@ -43,6 +43,13 @@ static class Game
         return host;
     }
 
+    // The names of the active objects whose name holds "Panel", as the start's show prints them.
+    public static bool panelShown(Host host, string name)
+    {
+        string panels = host.command("show").Split('\n')[1].Substring("panels: ".Length);
+        return Array.IndexOf(panels.Split(new[] { ", " }, StringSplitOptions.None), name) >= 0;
+    }
+
     public static T find<T>() where T : Component
     {
         T found = null;

@@ -9,11 +9,6 @@ public class MenuTests
         return GameObject.FindGameObjectWithTag("GAPersitObject").GetComponent<GoogleAnalyticsV3>();
     }
 
-    static bool panelShown(Host host, string name)
-    {
-        return host.command("show").Split('\n')[1].Split(new[] { ", ", " " }, System.StringSplitOptions.None).Contains(name);
-    }
-
     [Fact]
     public void AgreeingSendsHitsOpensTheTutorialOnceAndIsRemembered()
     {
@@ -31,7 +26,7 @@ public class MenuTests
         host.command("wait 2");
         Assert.False(analytics().dryRun);
         Assert.Contains("scene: Main Menu", host.command("show"));
-        Assert.False(panelShown(host, "analyticsAgreementPanel"));
+        Assert.False(Game.panelShown(host, "analyticsAgreementPanel"));
         Assert.Contains("animator animatorGameSelect: showFromRight", host.command("show"));
     }
 
@@ -45,9 +40,9 @@ public class MenuTests
         host = Game.start(folder);
         host.command("wait 2");
         host.command("click ButtonClickProcessor.googleAnalyticsButtonClick");
-        Assert.True(panelShown(host, "analyticsAgreementPanel"));
+        Assert.True(Game.panelShown(host, "analyticsAgreementPanel"));
         host.command("click ButtonClickProcessor.analyticsAgreementDisagreeClick");
-        Assert.False(panelShown(host, "analyticsAgreementPanel"));
+        Assert.False(Game.panelShown(host, "analyticsAgreementPanel"));
         Assert.True(analytics().dryRun);
         host.command("wait 1");
         Assert.Contains("scene: Main Menu", host.command("show"));
@@ -111,22 +106,22 @@ public class MenuTests
         Assert.Contains("animator animatorQuickgameDiffPanel: hideToRight", host.command("show"));
         host.command("click ButtonClickProcessor.multiplayerClick");
         host.command("click ButtonClickProcessor.mpModeSelectOnlineClick");
-        Assert.True(panelShown(host, "comingSoonPanel"));
+        Assert.True(Game.panelShown(host, "comingSoonPanel"));
         host.command("click ButtonClickProcessor.mpModeComingSoonCoolClick");
-        Assert.False(panelShown(host, "comingSoonPanel"));
+        Assert.False(Game.panelShown(host, "comingSoonPanel"));
         host.command("click ButtonClickProcessor.mpModeSelectBackClick");
         Assert.Contains("animator animatorMPModeSelectPanel: hideToRight", host.command("show"));
 
         host.command("click ButtonClickProcessor.helpButtonClick");
-        Assert.True(panelShown(host, "welcomePanel"));
+        Assert.True(Game.panelShown(host, "welcomePanel"));
         host.command("click ButtonClickProcessor.trainingPanelNextClick");
         host.command("click ButtonClickProcessor.trainingPanelNextClick");
-        Assert.True(panelShown(host, "shotDirectionPanel"));
+        Assert.True(Game.panelShown(host, "shotDirectionPanel"));
         host.command("click ButtonClickProcessor.trainingPanelPrevClick");
-        Assert.True(panelShown(host, "paddleMovementPanel"));
-        Assert.False(panelShown(host, "shotDirectionPanel"));
+        Assert.True(Game.panelShown(host, "paddleMovementPanel"));
+        Assert.False(Game.panelShown(host, "shotDirectionPanel"));
         host.command("click ButtonClickProcessor.trainingPanelSkipClick");
-        Assert.False(panelShown(host, "paddleMovementPanel"));
+        Assert.False(Game.panelShown(host, "paddleMovementPanel"));
 
         host.command("click ButtonClickProcessor.welcomePanelNextClick");
         host.command("wait 0.1");
