@@ -104,7 +104,7 @@ public static class Scenes
         gS2.gameOverPanelAnimScript = panel<StretchedPanelAnimScript>("gameEndMessagePanelQG", "Untagged");
         gS2.gameOverPanelAnimScript2 = panel<StretchedPanelAnimScript>("gameEndMessagePanelQG2", "Untagged");
         gS2.sharePanelAnimScript = panel<StretchedPanelAnimScript>("sharePanel", "Untagged");
-        gS2.chmpOpCountryPanelAnimScript = panel<StretchedPanelAnimScript>("championshipOppCountryPanael", "chmpOppCountryPanel");
+        gS2.chmpOpCountryPanelAnimScript = panel<StretchedPanelAnimScript>("championshipOppCountryPanel", "chmpOppCountryPanel");
         gS2.championshipFinalMessageAnim = panel<StretchedPanelAnimScript>("championshipFinalMessage", "Untagged");
         gS2.scoreUpPanel = gS2.scoreUpAnimScript.gameObject;
         gS2.scoreUpPanel2 = gS2.scoreUp2AnimScript.gameObject;

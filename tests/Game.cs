@@ -61,6 +61,31 @@ static class Game
 
 static class QuickGame
 {
+    // Puts the ball where QuickGameScript's next update scores a point.
+    public static void ballAt(GameScript2 gS2, Vector3 position, Vector3 velocity, bool opponentPlayed, bool bounced, GameScript2.BounceSide side)
+    {
+        gS2.serv = false;
+        gS2.servShot = false;
+        gS2.opponentPlayed = opponentPlayed;
+        gS2.bounced = bounced;
+        gS2.bounceSide = side;
+        gS2.transform.position = position;
+        gS2.r.isKinematic = false;
+        gS2.r.velocity = velocity;
+    }
+
+    // The player's shot bounced on the far half and fell: the player's point.
+    public static void playerPoint(GameScript2 gS2)
+    {
+        ballAt(gS2, new Vector3(0f, 0.5f, 2f), new Vector3(0f, 0f, 3f), false, true, GameScript2.BounceSide.OPPONENT);
+    }
+
+    // The computer's shot bounced on the near half and fell: the computer's point.
+    public static void computerPoint(GameScript2 gS2)
+    {
+        ballAt(gS2, new Vector3(0f, 0.5f, -2f), new Vector3(0f, 0f, -3f), true, true, GameScript2.BounceSide.PLAYER);
+    }
+
     // From the main menu into a quick game at that difficulty (quickGameDiffEasy, ...Medium, ...Hard).
     public static GameScript2 start(Host host, string difficulty)
     {

@@ -10,6 +10,7 @@ public class QuickGameTests
         Host host = Game.atMenu(Game.newFolder());
         GameScript2 gS2 = QuickGame.start(host, "quickGameDiffEasy");
         Assert.Equal(1f, GameScript2.GAMESTATE);
+        Assert.Equal("flagIcons3", gS2.plFlagImageSmall.sprite.name);
         gS2.playerServ = false;
         gS2.prepareServ();
         host.command("hold A 3");
@@ -29,43 +30,31 @@ public class QuickGameTests
         Assert.Contains("event GameCheckPoint/GameCompleted/quickGModePlayerDefeat_diff_0/1", gS2.analyticsV3.hits);
     }
 
-    static void ballAt(GameScript2 gS2, Vector3 position, Vector3 velocity, bool opponentPlayed, bool bounced, GameScript2.BounceSide side)
-    {
-        gS2.serv = false;
-        gS2.servShot = false;
-        gS2.opponentPlayed = opponentPlayed;
-        gS2.bounced = bounced;
-        gS2.bounceSide = side;
-        gS2.transform.position = position;
-        gS2.r.isKinematic = false;
-        gS2.r.velocity = velocity;
-    }
-
     [Fact]
     public void PointsGoByWhereTheBallBouncedAndWhoPlayedIt()
     {
         GameScript2 gS2 = QuickGame.start(Game.atMenu(Game.newFolder()), "quickGameDiffEasy");
         Vector3 fallen = new Vector3(0f, 0.5f, -2f), back = new Vector3(0f, 0f, -3f);
-        ballAt(gS2, fallen, back, true, true, GameScript2.BounceSide.PLAYER);
+        QuickGame.ballAt(gS2, fallen, back, true, true, GameScript2.BounceSide.PLAYER);
         gS2.qGS.update();
         Assert.Equal(new Vector2(0f, 1f), new Vector2(gS2.playerScore, gS2.opponentScore));
         Assert.Equal("1", gS2.scoreup_oppScrtext.text);
-        ballAt(gS2, fallen, back, true, false, GameScript2.BounceSide.NONE);
+        QuickGame.ballAt(gS2, fallen, back, true, false, GameScript2.BounceSide.NONE);
         gS2.qGS.update();
         Assert.Equal(new Vector2(1f, 1f), new Vector2(gS2.playerScore, gS2.opponentScore));
-        ballAt(gS2, -fallen, -back, false, true, GameScript2.BounceSide.OPPONENT);
+        QuickGame.ballAt(gS2, -fallen, -back, false, true, GameScript2.BounceSide.OPPONENT);
         gS2.qGS.update();
         Assert.Equal(new Vector2(2f, 1f), new Vector2(gS2.playerScore, gS2.opponentScore));
-        ballAt(gS2, -fallen, -back, false, true, GameScript2.BounceSide.PLAYER);
+        QuickGame.ballAt(gS2, -fallen, -back, false, true, GameScript2.BounceSide.PLAYER);
         gS2.qGS.update();
         Assert.Equal(new Vector2(2f, 2f), new Vector2(gS2.playerScore, gS2.opponentScore));
 
-        ballAt(gS2, new Vector3(0f, 0.9f, -0.05f), back, false, false, GameScript2.BounceSide.NONE);
+        QuickGame.ballAt(gS2, new Vector3(0f, 0.9f, -0.05f), back, false, false, GameScript2.BounceSide.NONE);
         gS2.netHit = true;
         gS2.qGS.update();
         Assert.Equal(new Vector2(2f, 3f), new Vector2(gS2.playerScore, gS2.opponentScore));
 
-        ballAt(gS2, new Vector3(0f, 0.9f, 0.05f), -back, false, true, GameScript2.BounceSide.PLAYER);
+        QuickGame.ballAt(gS2, new Vector3(0f, 0.9f, 0.05f), -back, false, true, GameScript2.BounceSide.PLAYER);
         gS2.servShot = true;
         gS2.netHit = true;
         gS2.qGS.update();
