@@ -81,12 +81,12 @@ public static class Scenes
         gS2.leg2 = cube("leg2", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
         gS2.leg3 = cube("leg3", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
         gS2.leg4 = cube("leg4", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
-        gS2.playerPaddleG = cube("playerPaddleG", new Vector3(0f, 0.95f, -1.55f), new Vector3(0.15f, 0.15f, 0.01f), false);
-        gS2.enemyPaddleG = cube("enemyPaddleG", new Vector3(0f, 0.95f, 1.55f), new Vector3(0.15f, 0.15f, 0.01f), false);
+        gS2.playerPaddleG = cube("playerPaddleG", new Vector3(0f, 0.95f, -1.65f), new Vector3(0.15f, 0.15f, 0.01f), false);
+        gS2.enemyPaddleG = cube("enemyPaddleG", new Vector3(0f, 0.95f, 1.65f), new Vector3(0.15f, 0.15f, 0.01f), false);
         gS2.playerPaddleG.transform.rotation = gS2.enemyPaddleG.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
-        gS2.paddleHand = cube("paddleHand", new Vector3(0f, 0.85f, -1.6f), new Vector3(0.03f, 0.1f, 0.03f), false);
-        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 0.95f, -1.55f), new Vector3(0.3f, 0.6f, 0.3f), true);
-        gS2.enemyPaddle = cube("EnemyPaddleCollider", new Vector3(0f, 0.95f, 1.55f), new Vector3(0.3f, 0.6f, 0.3f), true);
+        gS2.paddleHand = cube("paddleHand", new Vector3(0f, 0.85f, -1.7f), new Vector3(0.03f, 0.1f, 0.03f), false);
+        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 0.95f, -1.65f), new Vector3(0.3f, 0.6f, 0.3f), true);
+        gS2.enemyPaddle = cube("EnemyPaddleCollider", new Vector3(0f, 0.95f, 1.65f), new Vector3(0.3f, 0.6f, 0.3f), true);
         gS2.plPadCol.GetComponent<Collider>().isTrigger = gS2.enemyPaddle.GetComponent<Collider>().isTrigger = true;
         gS2.cam = camera("cam", new Vector3(0f, 1.5f, -2.6f), new Vector3(0f, 0.76f, 1.37f));
         split.cam2 = camera("cam2", new Vector3(0f, 1.5f, 2.6f), new Vector3(0f, 0.76f, -1.37f));
@@ -146,13 +146,13 @@ public static class Scenes
         if (training)
         {
             TrainingScreenScript tutorial = ball.AddComponent<TrainingScreenScript>();
-            tutorial.shotDirCubeLeft = cube("shotDirCubeLeft", new Vector3(-0.4f, 0.765f, 0.9f), new Vector3(0.5f, 0.01f, 0.8f), true);
-            tutorial.shotDirCubeRight = cube("shotDirCubeRight", new Vector3(0.4f, 0.765f, 0.9f), new Vector3(0.5f, 0.01f, 0.8f), true);
+            tutorial.shotDirCubeLeft = cube("shotDirCubeLeft", new Vector3(-0.45f, 1f, 1.6f), new Vector3(0.6f, 0.5f, 0.2f), true);
+            tutorial.shotDirCubeRight = cube("shotDirCubeRight", new Vector3(0.45f, 1f, 1.6f), new Vector3(0.6f, 0.5f, 0.2f), true);
             tutorial.shotDirCubeTable = cube("shotDirCubeTable", new Vector3(0f, 0.765f, 0.685f), new Vector3(1.525f, 0.01f, 1.37f), true);
             tutorial.leftServeCube = cube("leftServeCube", new Vector3(-0.4f, 0.765f, 0.7f), new Vector3(0.6f, 0.01f, 1f), true);
             tutorial.rightServeCube = cube("rightServeCube", new Vector3(0.4f, 0.765f, 0.7f), new Vector3(0.6f, 0.01f, 1f), true);
-            tutorial.leftDummyPadPos = cube("leftDummyPadPos", new Vector3(-0.5f, 0.95f, 1.55f), Vector3.one, false);
-            tutorial.rightDummyPadPos = cube("rightDummyPadPos", new Vector3(0.5f, 0.95f, 1.55f), Vector3.one, false);
+            tutorial.leftDummyPadPos = cube("leftDummyPadPos", new Vector3(-0.5f, 0.95f, 1.65f), Vector3.one, false);
+            tutorial.rightDummyPadPos = cube("rightDummyPadPos", new Vector3(0.5f, 0.95f, 1.65f), Vector3.one, false);
         }
         else
         {

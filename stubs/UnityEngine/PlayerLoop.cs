@@ -146,7 +146,7 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += Physics.gravity * dt;
                 Collider own = body.GetComponent<Collider>();
                 int steps = Math.Min(50, 1 + (int)(body.velocity.magnitude * dt / 0.005f));
-                for (int i = 0; i < steps; i++)
+                for (int i = 0; i < steps && !body.isKinematic && live(body); i++)
                 {
                     body.transform.position += body.velocity * (dt / steps);
                     if (own != null) collide(body, own, colliders);
