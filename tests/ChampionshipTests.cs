@@ -20,7 +20,8 @@ public class ChampionshipTests
     {
         if (player) gS2.playerScore = 10f; else gS2.opponentScore = 10f;
         if (player) QuickGame.playerPoint(gS2); else QuickGame.computerPoint(gS2);
-        host.command("wait 5");
+        host.command("wait 0.1");
+        Game.waitUntil(host, () => !gS2.scoreUpAnimPlaying && !gS2.gameNumberAnimPlaying && !gS2.matchWonAnimPlaying);
     }
 
     [Fact]

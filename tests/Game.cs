@@ -50,6 +50,13 @@ static class Game
         return Array.IndexOf(panels.Split(new[] { ", " }, StringSplitOptions.None), name) >= 0;
     }
 
+    // Runs frames until the condition holds, for ten seconds at most.
+    public static void waitUntil(Host host, Func<bool> condition)
+    {
+        for (int i = 0; i < 500 && !condition(); i++)
+            host.command("wait 0.02");
+    }
+
     public static T find<T>() where T : Component
     {
         T found = null;

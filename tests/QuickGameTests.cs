@@ -19,7 +19,7 @@ public class QuickGameTests
         Assert.True(Game.panelShown(host, "scoreUpPanel"));
         Assert.NotEqual("0", Game.find<FPSScript>().fpsText.text);
 
-        host.command("wait 2");
+        Game.waitUntil(host, () => !gS2.scoreUpAnimPlaying);
         Assert.False(Game.panelShown(host, "scoreUpPanel"));
         gS2.opponentScore = 10f;
         host.command("hold A 3");
