@@ -116,8 +116,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public void SetParent(Transform p) { parent = p; }
-
         public void LookAt(Vector3 worldPosition)
         {
             rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
