@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, B, D, M, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Keypad4, Keypad6, Space
+        A, B, D, M, Escape, LeftArrow, RightArrow, Keypad4, Keypad6
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
