@@ -105,7 +105,7 @@ public static class Scenes
         gS2.gameEndMessagePanelQG2 = (gS2.gameOverPanelAnimScript2 = panel<StretchedPanelAnimScript>("gameEndMessagePanelQG2", "Untagged")).gameObject;
         gS2.sharePanel = (gS2.sharePanelAnimScript = panel<StretchedPanelAnimScript>("sharePanel", "Untagged")).gameObject;
         gS2.championshipOppCountryPanael = (gS2.chmpOpCountryPanelAnimScript = panel<StretchedPanelAnimScript>("championshipOppCountryPanel", "chmpOppCountryPanel")).gameObject;
-        gS2.championshipFinalMessage = (gS2.championshipFinalMessageAnim = panel<StretchedPanelAnimScript>("championshipFinalMessage", "Untagged")).gameObject;
+        gS2.championshipFinalMessage = (gS2.championshipFinalMessageAnim = panel<StretchedPanelAnimScript>("championshipFinalMessagePanel", "Untagged")).gameObject;
 
         fill(gS2, true);
         fill(split, true);

@@ -64,8 +64,12 @@ public class ChampionshipTests
         Assert.Equal(3, gS2.round);
         Assert.Equal("Game Lost!", gS2.gameWonLoseText.text);
         Assert.Equal("3", gS2.gameNumPanelGameNumText.text);
-        winGame(host, gS2, false);
+        gS2.opponentScore = 10f;
+        QuickGame.computerPoint(gS2);
+        Game.waitUntil(host, () => gS2.matchWonAnimPlaying);
         Assert.Equal("Match Lost!", gS2.matchWonLostText.text);
+        Assert.Equal("1 - 2", gS2.playerScoreGameText.text + " - " + gS2.opponentScoreGameText.text);
+        Game.waitUntil(host, () => !gS2.matchWonAnimPlaying);
         Assert.Equal(0, ChampionshipData.persistData.chmpGameNumber);
         Assert.True(ChampionshipData.persistData.lockStatus[1]);
         Assert.True(Game.panelShown(host, "championshipOppCountryPanel"));
@@ -98,7 +102,7 @@ public class ChampionshipTests
             ChampionshipData.PersistDataTrophy.Trophy.gold }, trophies);
         Assert.Equal(19, ChampionshipData.persistData.chmpGameNumber);
         host.command("wait 5");
-        Assert.True(gS2.championshipFinalMessage.activeSelf);
+        Assert.True(Game.panelShown(host, "championshipFinalMessagePanel"));
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "data0")));
     }
 }

@@ -91,7 +91,7 @@ public class ChampionshipScript {
 			} else {
 				gS2.gameWonLoseText.text = "Game Lost!";
 				gS2.opponentScoreGame++;			
-				gS2.gameWonLoseText.text = "Game Lost!";
+				gS2.opponentScoreGameText.text = gS2.opponentScoreGame.ToString ();
 			}
 			gS2.scoreUpPanel.SetActive (true);					
 			gS2.scoreUpAnimScript.trigAnim ();
