@@ -81,11 +81,11 @@ public static class Scenes
         gS2.leg2 = cube("leg2", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
         gS2.leg3 = cube("leg3", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
         gS2.leg4 = cube("leg4", new Vector3(0f, 0.365f, 0f), new Vector3(1.4f, 0.73f, 0.1f), false);
-        gS2.playerPaddleG = cube("playerPaddleG", new Vector3(0f, 0.95f, -1.65f), new Vector3(0.15f, 0.15f, 0.01f), false);
+        gS2.playerPaddleG = cube("playerPaddleG", new Vector3(0f, 1.04f, -1.65f), new Vector3(0.15f, 0.15f, 0.01f), false);
         gS2.enemyPaddleG = cube("enemyPaddleG", new Vector3(0f, 0.95f, 1.65f), new Vector3(0.15f, 0.15f, 0.01f), false);
         gS2.playerPaddleG.transform.rotation = gS2.enemyPaddleG.transform.rotation = Quaternion.Euler(0f, 0f, 45f);
         gS2.paddleHand = cube("paddleHand", new Vector3(0f, 0.85f, -1.7f), new Vector3(0.03f, 0.1f, 0.03f), false);
-        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 0.95f, -1.65f), new Vector3(0.3f, 0.6f, 0.3f), true);
+        gS2.plPadCol = cube("plPadCol", new Vector3(0f, 1.04f, -1.65f), new Vector3(0.3f, 0.6f, 0.3f), true);
         gS2.enemyPaddle = cube("EnemyPaddleCollider", new Vector3(0f, 0.95f, 1.65f), new Vector3(0.3f, 0.6f, 0.3f), true);
         gS2.plPadCol.GetComponent<Collider>().isTrigger = gS2.enemyPaddle.GetComponent<Collider>().isTrigger = true;
         gS2.cam = camera("cam", new Vector3(0f, 1.5f, -2.6f), new Vector3(0f, 0.76f, 1.37f));
@@ -106,6 +106,8 @@ public static class Scenes
         gS2.sharePanel = (gS2.sharePanelAnimScript = panel<StretchedPanelAnimScript>("sharePanel", "Untagged")).gameObject;
         gS2.championshipOppCountryPanael = (gS2.chmpOpCountryPanelAnimScript = panel<StretchedPanelAnimScript>("championshipOppCountryPanel", "chmpOppCountryPanel")).gameObject;
         gS2.championshipFinalMessage = (gS2.championshipFinalMessageAnim = panel<StretchedPanelAnimScript>("championshipFinalMessagePanel", "Untagged")).gameObject;
+        gS2.tapInstrPanel = panel<PanelTransparencyAnim>("tapInstrPanel", "Untagged").gameObject;
+        gS2.tapInstrPanel.AddComponent<Image>();
 
         fill(gS2, true);
         fill(split, true);
@@ -114,6 +116,7 @@ public static class Scenes
             lockImage.transform.parent = gS2.championshipOppCountryPanael.transform;
         gS2.soundToggle.onValueChanged = gS2.soundToggleClick;
         gS2.soundToggle2.onValueChanged = gS2.soundToggleClick;
+        gS2.sharePanelNeverShowToggle.isOn = false;
 
         under(gS2.scorePanelObj, gS2.playerScoreText, gS2.opponentScoreText, gS2.playerScoreGameText, gS2.opponentScoreGameText,
             gS2.playerNameText, gS2.opponentNameText);
@@ -126,6 +129,7 @@ public static class Scenes
         under(gS2.trainingNicePanel, gS2.trainingNicePanelText);
         under(gS2.scoreUpPanel2, gS2.scoreup2_plScrText2, gS2.scoreup2_opScrText2);
         under(gS2.gameEndMessagePanelQG2, gS2.gameOverTitle2, gS2.gameOverText2);
+        under(gS2.sharePanel, gS2.sharePanelNeverShowToggle);
         under(gS2.tapInstrPanel2, gS2.tapInstrTextMove2, gS2.tapInstrTextServe2);
         under(gS2.canvas2, gS2.playerScoreText2, gS2.opponentScoreText2, gS2.playerScoreGameText2, gS2.opponentScoreGameText2,
             gS2.playerNameText2, gS2.opponentNameText2, split.fpsDigit2, gS2.scoreUpPanel2.transform, gS2.serviceChangePanel2.transform,

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class QuickGameTests
@@ -28,6 +29,38 @@ public class QuickGameTests
         Assert.Contains("text gameOverText1: 0 - 11 ! You got rekt by your opponent.", screen);
         Assert.True(gS2.adLoadScript.bannerView.shown);
         Assert.Contains("event GameCheckPoint/GameCompleted/quickGModePlayerDefeat_diff_0/1", gS2.analyticsV3.hits);
+    }
+
+    [Fact]
+    public void TheComputerReturnsThePlayersServeOntoThePlayersHalf()
+    {
+        Host host = Game.atMenu(Game.newFolder());
+        GameScript2 gS2 = QuickGame.start(host, "quickGameDiffEasy");
+        host.command("press RightArrow");
+        host.command("wait 0.25");
+        host.command("press RightArrow");
+        Game.waitUntil(host, () => gS2.opponentPlayed);
+        Game.waitUntil(host, () => gS2.bounced || gS2.playerScore > 0f);
+        Assert.Equal(GameScript2.BounceSide.PLAYER, gS2.bounceSide);
+        Assert.Equal(0f, gS2.playerScore);
+    }
+
+    [Fact]
+    public void TheTapInstructionPanelPulsesWhileItShows()
+    {
+        Host host = Game.atMenu(Game.newFolder());
+        GameScript2 gS2 = QuickGame.start(host, "quickGameDiffEasy");
+        Image image = gS2.tapInstrPanel.GetComponent<Image>();
+        float lowest = 1f, highest = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            host.command("wait 0.02");
+            lowest = Mathf.Min(lowest, image.color.a);
+            highest = Mathf.Max(highest, image.color.a);
+        }
+        Assert.True(Game.panelShown(host, "tapInstrPanel"));
+        Assert.Equal(0f, lowest);
+        Assert.Equal(1f, highest);
     }
 
     [Fact]
@@ -183,22 +216,20 @@ public class QuickGameTests
         string folder = Game.newFolder();
         Host host = Game.atMenu(folder);
         GameScript2 gS2 = QuickGame.start(host, "quickGameDiffEasy");
-        for (int game = 1; game < 3; game++)
+        for (int game = 1; game <= 6; game++)
         {
             gS2.showGameOver();
             host.command("click GameScript2.gameOverPanelPlayAgainClick true");
             host.command("wait 0.1");
+            Assert.Equal(game % 3 == 0, Game.panelShown(host, "sharePanel"));
+            Assert.Equal(game % 3 == 0, Game.panelShown(host, "sharePanelNeverShowToggle"));
+            if (game == 6) host.command("toggle GameScript2.sharePanelNeverShowToggle");
+            if (game % 3 == 0) host.command("click GameScript2.sharePanelNotNowClick");
+            host.command("wait 0.1");
             Assert.NotSame(gS2, Game.find<GameScript2>());
             gS2 = Game.find<GameScript2>();
-            Assert.False(Game.panelShown(host, "sharePanel"));
+            Assert.Equal(game == 6, ChampionshipData.persistData.neverShowRatePanel);
         }
-        gS2.showGameOver();
-        host.command("click GameScript2.gameOverPanelPlayAgainClick true");
-        Assert.True(Game.panelShown(host, "sharePanel"));
-        gS2.sharePanelNeverShowToggle.isOn = true;
-        host.command("click GameScript2.sharePanelNotNowClick");
-        host.command("wait 0.1");
-        Assert.True(ChampionshipData.persistData.neverShowRatePanel);
         host.command("click GameScript2.sharePanelShareClick");
         host.command("click GameScript2.gameOverPanelMainMenuClick");
         host.command("wait 0.1");
