@@ -117,6 +117,7 @@ public static class Scenes
         gS2.soundToggle.onValueChanged = gS2.soundToggleClick;
         gS2.soundToggle2.onValueChanged = gS2.soundToggleClick;
         gS2.sharePanelNeverShowToggle.isOn = false;
+        gS2.playerScoreGameText.text = gS2.opponentScoreGameText.text = "0";
 
         under(gS2.scorePanelObj, gS2.playerScoreText, gS2.opponentScoreText, gS2.playerScoreGameText, gS2.opponentScoreGameText,
             gS2.playerNameText, gS2.opponentNameText);
