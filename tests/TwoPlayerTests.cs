@@ -57,7 +57,7 @@ public class TwoPlayerTests
     }
 
     [Fact]
-    public void PlayerTwoMovesWithBAndMAndAnglesWithTheKeypadUnlessSwapped()
+    public void PlayerTwoMovesWithBAndMAndAnglesWithTheKeypadUnlessSwappedAndSwitchesTheSound()
     {
         Host host = Game.atMenu(Game.newFolder());
         GameScript2 gS2 = start(host);
@@ -86,5 +86,10 @@ public class TwoPlayerTests
         Assert.InRange(far.rotation.eulerAngles.y, 315f, 359f);
         host.command("hold Keypad4 0.3");
         Assert.True(far.position.x > 0f);
+
+        host.command("toggle GameScript2.soundToggle2");
+        Assert.False(ChampionshipData.persistData.soundOn);
+        Assert.False(gS2.soundToggle.isOn);
+        Assert.True(AudioListener.pause);
     }
 }

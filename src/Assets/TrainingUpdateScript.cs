@@ -291,10 +291,10 @@ public class TrainingUpdateScript
 			
 			if (GameScript2.GAMESTATE == 2.0f) {
 				gS2.playerScoreText2.text = gS2.opponentScore.ToString();
-				gS2.opponentScoreText.text = gS2.playerScore.ToString();
+				gS2.opponentScoreText2.text = gS2.playerScore.ToString();
 				
 				gS2.scoreup2_plScrText2.text = gS2.playerScoreText2.text;
-				gS2.scoreup2_opScrText2.text = gS2.opponentScoreText.text;
+				gS2.scoreup2_opScrText2.text = gS2.opponentScoreText2.text;
 			}
 			
 			if (gS2.playerScore >= ( 11) || gS2.opponentScore >= 11) {

@@ -1630,7 +1630,8 @@ public class GameScript2 : MonoBehaviour
 	}
 
 	public void soundToggleClick(){ //also soundToggle2
-		ChampionshipData.persistData.soundOn = soundToggle.isOn;
+		ChampionshipData.persistData.soundOn = soundToggle.isOn != ChampionshipData.persistData.soundOn ? soundToggle.isOn : soundToggle2.isOn;
+		soundToggle.isOn = soundToggle2.isOn = ChampionshipData.persistData.soundOn;
 		if (soundToggle.isOn) {
 			soundImage.sprite = soundOnSprite;
 			soundImage2.sprite = soundOnSprite;
