@@ -138,6 +138,7 @@ public static class Scenes
 
         if (training)
         {
+            gS2.championshipFinalMessage.SetActive(false);
             TrainingScreenScript tutorial = ball.AddComponent<TrainingScreenScript>();
             tutorial.shotDirCubeLeft = cube("shotDirCubeLeft", new Vector3(-0.45f, 1f, 1.6f), new Vector3(0.6f, 0.5f, 0.2f), true);
             tutorial.shotDirCubeRight = cube("shotDirCubeRight", new Vector3(0.45f, 1f, 1.6f), new Vector3(0.6f, 0.5f, 0.2f), true);
