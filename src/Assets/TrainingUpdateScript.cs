@@ -124,7 +124,7 @@ public class TrainingUpdateScript
 		}
 		
 		if (!gS2.tapped && gS2.serv && ((gS2.playerServ) ||
-		                               (!gS2.playerServ && GameScript2.GAMESTATE == 2.0f))) {
+		                               (!gS2.playerServ && GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER))) {
 			if (Input.GetMouseButtonUp(0)) {
 				if (ChampionshipData.persistData.swapControlsPl) {
 					if (Input.mousePosition.x < gS2.screenMid.x) {
@@ -138,7 +138,7 @@ public class TrainingUpdateScript
 				}
 			}
 			
-			if (GameScript2.GAMESTATE != 2.0f) {
+			if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER) {
 				if (ChampionshipData.persistData.swapControlsPl) {
 					if (Input.GetKeyUp (KeyCode.A) || Input.GetKeyUp (KeyCode.D)) {
 						gS2.tapped = true;
@@ -261,21 +261,21 @@ public class TrainingUpdateScript
 			}
 		}
 		
-		if (playerScoreChange && GameScript2.GAMESTATE != 5.0f) {
+		if (playerScoreChange && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING) {
 			gS2.r.velocity = Vector3.zero;
 			gS2.r.isKinematic = true;
 			
 			if (gS2.playerScoreUp) {
 				gS2.plScoreHighlight.SetActive(true);
 				gS2.opScoreHighlight.SetActive(false);
-				if (GameScript2.GAMESTATE == 2.0f) {
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 					gS2.plScoreHighlight2.SetActive(false);
 					gS2.opScoreHighlight2.SetActive(true);
 				}
 			} else {
 				gS2.plScoreHighlight.SetActive(false);
 				gS2.opScoreHighlight.SetActive(true);
-				if (GameScript2.GAMESTATE == 2.0f) {
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 					gS2.plScoreHighlight2.SetActive(true);
 					gS2.opScoreHighlight2.SetActive(false);
 				}
@@ -289,7 +289,7 @@ public class TrainingUpdateScript
 			gS2.scoreup_plScrText.text = gS2.playerScoreText.text;
 			gS2.scoreup_oppScrtext.text = gS2.opponentScoreText.text;
 			
-			if (GameScript2.GAMESTATE == 2.0f) {
+			if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 				gS2.playerScoreText2.text = gS2.opponentScore.ToString();
 				gS2.opponentScoreText2.text = gS2.playerScore.ToString();
 				
@@ -299,9 +299,9 @@ public class TrainingUpdateScript
 			
 			if (gS2.playerScore >= ( 11) || gS2.opponentScore >= 11) {
 				if (Mathf.Abs(gS2.playerScore - gS2.opponentScore) >= 2) {
-					if (GameScript2.GAMESTATE == 1.0f) {
+					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_SINGLEPLAYER) {
 						gS2.showGameOver();
-					} else if (GameScript2.GAMESTATE == 4.0f) {
+					} else if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_CHAMPIONSHIP) {
 						gS2.chmpScript.processGameWin();
 					} else {
 						gS2.showGameOver();
@@ -310,7 +310,7 @@ public class TrainingUpdateScript
 				}
 			}
 			
-			if (gS2.playerScoreUp || GameScript2.GAMESTATE == 2.0f) {
+			if (gS2.playerScoreUp || GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 				gS2.audioSourceClap.PlayOneShot(gS2.clapSounds[UnityEngine.Random.Range(0, 800) % 2]);	
 			}
 			
@@ -336,7 +336,7 @@ public class TrainingUpdateScript
 		
 		if (gS2.serv) {
 			if (Input.GetMouseButtonUp(0)) {
-				if (GameScript2.GAMESTATE == 2.0f) {
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 					if (gS2.playerServ) {
 						if (Input.mousePosition.y < Screen.height / 2.0f) {
 							tapped = true;
@@ -353,7 +353,7 @@ public class TrainingUpdateScript
 			
 			if (Input.touchCount > 0) {
 				if (Input.touches[0].phase == TouchPhase.Canceled || Input.touches[0].phase == TouchPhase.Ended) {
-					if (GameScript2.GAMESTATE == 2.0f) {
+					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 						if (gS2.playerServ) {
 							if (Input.mousePosition.y < Screen.height / 2.0f) {
 								tapped = true;
@@ -378,14 +378,14 @@ public class TrainingUpdateScript
 			return;
 		}
 		
-		if (GameScript2.GAMESTATE != 2.0f
-		    && GameScript2.GAMESTATE != 5.0f) {
+		if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER
+		    && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING) {
 			gS2.enemyPaddleGWrap.aiMove(gS2.xAccel, gS2.r.velocity, gS2.r.transform.position, gS2.opponentPlayed,
 			                          gS2.initEnemyPadPos);
 			
 			gS2.enemyPaddle.transform.position = gS2.enemyPaddleG.transform.position;
 		} else {
-			if (GameScript2.GAMESTATE == 2.0f) {
+			if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 				gS2.splitScreenScript.processPlayer2Side();
 			}
 		}
@@ -408,7 +408,7 @@ public class TrainingUpdateScript
 					gS2.servShot = false;
 				}
 				
-				if (GameScript2.GAMESTATE != 2.0f) {
+				if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER) {
 					if (!gS2.servShot || gS2.playerServ) {
 						gS2.enemyPaddleGWrap.aiBallHit(gS2.playerPaddleGWrap.gameObject.transform.position);
 					}
@@ -432,7 +432,7 @@ public class TrainingUpdateScript
 					gS2.opponentPlayed = true;
 				}
 			} else if (gS2.serv && !gS2.playerServ) {
-				if (GameScript2.GAMESTATE != 2.0f) {
+				if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER) {
 					if (!gS2.tapped) {
 						gS2.tapped = true;
 						gS2.r.isKinematic = false;

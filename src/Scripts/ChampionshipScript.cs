@@ -51,7 +51,7 @@ public class ChampionshipScript {
 		DifficultyData ddta = new DifficultyData (2.3f, 2.0f,plAccelLimit, Mathf.Lerp (2.0f, 5.0f, 1.0f), 0.17f, 0.45f, 100,plSpinObjAccel, gameScript2);
 		gS2.playerPaddleGWrap.setDifficultyData (ddta);
 		gS2.enemyPaddleGWrap.setDifficultyData (diffDatas [ChampionshipData.persistData.chmpGameNumber]);
-		if (GameScript2.GAMESTATE == 4) {
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_CHAMPIONSHIP) {
 			gS2.plFlagImageSmall.sprite = gS2.chmpData.flagIcons [ChampionshipData.persistData.plCountry.id].sprite;
 			gS2.plFlagImageMedium.sprite = gS2.chmpData.flagIcons [ChampionshipData.persistData.plCountry.id].sprite;
 			gS2.opFlagImageSmall.sprite = gS2.chmpData.flagIcons [ChampionshipData.persistData.opCountry.id].sprite;
@@ -80,7 +80,7 @@ public class ChampionshipScript {
 			gS2.scoreUpAnimPlaying = true;
 		} else {
 			gS2.analyticsV3.LogEvent ("GameCheckPoint", "GameCompleted", stringChampionship + ChampionshipData.persistData.chmpGameNumber.ToString () + "plWon" + (gS2.playerScoreGame>gS2.opponentScoreGame).ToString (), 1);
-			if (GameScript2.GAMESTATE != 2) {
+			if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER) {
 				gS2.adLoadScript.bannerView.Show ();
 			}
 			if (gS2.playerScore > gS2.opponentScore) {			

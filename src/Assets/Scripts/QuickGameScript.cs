@@ -23,7 +23,7 @@ public class QuickGameScript{
         Vector3 CamStartPosOffset = new Vector3(50f, 0f, 0f);
 		
 
-        if (GameScript2.GAMESTATE == 1f)
+        if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_SINGLEPLAYER)
         {
             gS2.plFlagImageSmall.sprite= gS2.chmpData.flagIcons[ChampionshipData.persistData.qgPlCountry.id].sprite;
             gS2.plFlagImageMedium.sprite = gS2.chmpData.flagIcons[ChampionshipData.persistData.qgPlCountry.id].sprite;
@@ -36,7 +36,7 @@ public class QuickGameScript{
 		Vector3 opPadDefOffest = new Vector3(Mathf.Lerp(15f, 30f, percent), 0, 0);
 		DifficultyData difdata = new DifficultyData(Mathf.Lerp(0.5f, 1.7f, percent), Mathf.Lerp(0.4f, 0.7f, percent), opPadDefPos, Mathf.Lerp(2f, 5f, percent), Mathf.Lerp(0.15f, 0.17f, percent), Mathf.Lerp(0.45f, 0.45f, percent), Mathf.Lerp(20f, 170f, percent), opPadDefOffest, gS2);
 		DifficultyData plDifdata = new DifficultyData(2.3f, 2f, CamStartOffset, Mathf.Lerp(2f, 5f, percent), 0.17f, 0.45f, 100, CamStartPosOffset, gS2);
-		if (GameScript2.GAMESTATE == 2f)
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 		{
 			plDifdata = new DifficultyData(2.3f, 2f, CamStartOffset, 3f, 0.17f, 0.45f, 100, CamStartPosOffset, gameScript2);
 			difdata = new DifficultyData(plDifdata, gameScript2);
@@ -53,7 +53,7 @@ public class QuickGameScript{
     public void update()
     {
 		gS2.playerPaddleGWrap.moveAndHit();
-		if (GameScript2.GAMESTATE == 2f)
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 		{
 			gS2.splitScreenScript.processPlayer2Side();
 		}
@@ -73,7 +73,7 @@ public class QuickGameScript{
 		tPadPosVec.x = Mathf.Clamp(tPadPosVec.x, -padMaxX, padMaxX);
 		gS2.playerPaddleG.transform.position = tPadPosVec;
 		tPadPosVec = gS2.enemyPaddleG.transform.position;
-		if (GameScript2.GAMESTATE != 2f)
+		if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER)
 		{
 			tPadPosVec.x = Mathf.Clamp(tPadPosVec.x, -padMaxX * 0.5f, padMaxX * 0.5f);
 		}
@@ -95,7 +95,7 @@ public class QuickGameScript{
 			}
 			gS2.transform.position = tPadPosVec;
 
-			if (!gS2.tapped && gS2.serv && (gS2.playerServ || (!gS2.playerServ && GameScript2.GAMESTATE == 2f)))
+			if (!gS2.tapped && gS2.serv && (gS2.playerServ || (!gS2.playerServ && GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)))
 			{
 
 			if (!Application.isMobilePlatform)
@@ -107,7 +107,7 @@ public class QuickGameScript{
 				if (Input.GetMouseButtonUp(0) && this.mouseDown)
 				{
 					this.mouseDown = false;
-					if (GameScript2.GAMESTATE == 2f)
+					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 					{
 						if (gS2.playerServ)
 						{
@@ -130,7 +130,7 @@ public class QuickGameScript{
 					}
 				}
 			}
-			if (GameScript2.GAMESTATE != 2f)
+			if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER)
 			{
 				if (!ChampionshipData.persistData.swapControlsPl ?
 					(Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.LeftArrow)) : (Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D)))
@@ -138,7 +138,7 @@ public class QuickGameScript{
 					gS2.tapped = true;
 				}
 			}
-			else if (GameScript2.GAMESTATE == 2f)
+			else if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 			{
 				if (ChampionshipData.persistData.swapControlsPl)
 				{
@@ -172,7 +172,7 @@ public class QuickGameScript{
 				{
 					if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 					{
-						if (GameScript2.GAMESTATE == 2f)
+						if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 						{
 							if (ChampionshipData.persistData.swapControlsPl)
 							{
@@ -304,7 +304,7 @@ public class QuickGameScript{
 				gS2.playerScoreUp = false;
 			}
 		}
-		if (pointScored && GameScript2.GAMESTATE != 5f)
+		if (pointScored && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING)
 		{
 			gS2.r.velocity = Vector3.zero;
 			gS2.r.isKinematic = true;
@@ -312,7 +312,7 @@ public class QuickGameScript{
 			{
 				gS2.plScoreHighlight.SetActive(true);
 				gS2.opScoreHighlight.SetActive(false);
-				if (GameScript2.GAMESTATE == 2f)
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					gS2.plScoreHighlight2.SetActive(false);
 					gS2.opScoreHighlight2.SetActive(true);
@@ -322,7 +322,7 @@ public class QuickGameScript{
 			{
 				gS2.plScoreHighlight.SetActive(false);
 				gS2.opScoreHighlight.SetActive(true);
-				if (GameScript2.GAMESTATE == 2f)
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					gS2.plScoreHighlight2.SetActive(true);
 					gS2.opScoreHighlight2.SetActive(false);
@@ -334,7 +334,7 @@ public class QuickGameScript{
 			gS2.opponentScoreText.text = gS2.opponentScore.ToString();
 			gS2.scoreup_plScrText.text = gS2.playerScoreText.text;
 			gS2.scoreup_oppScrtext.text = gS2.opponentScoreText.text;
-			if (GameScript2.GAMESTATE == 2f)
+			if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 			{
 				gS2.playerScoreText2.text = gS2.opponentScore.ToString();
 				gS2.opponentScoreText2.text = gS2.playerScore.ToString();
@@ -345,11 +345,11 @@ public class QuickGameScript{
 			{
 				if (Mathf.Abs(gS2.playerScore - gS2.opponentScore) >= 2f)
 				{
-					if (GameScript2.GAMESTATE == 1f)
+					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_SINGLEPLAYER)
 					{
 						gS2.showGameOver();
 					}
-					else if (GameScript2.GAMESTATE == 4f)
+					else if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_CHAMPIONSHIP)
 					{
 						gS2.chmpScript.processGameWin();
 					}
@@ -360,14 +360,14 @@ public class QuickGameScript{
 					return;
 				}
 			}
-			if (gS2.playerScoreUp || GameScript2.GAMESTATE == 2f)
+			if (gS2.playerScoreUp || GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 			{
 				gS2.audioSourceClap.PlayOneShot(gS2.clapSounds[Random.Range(0, 800) % 2]);
 			}
 			gS2.scoreUpAnimPlaying = true;
 			gS2.scoreUpPanel.SetActive(true);
 			gS2.scoreUpAnimScript.trigAnim();
-			if (GameScript2.GAMESTATE == 2f)
+			if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 			{
 				gS2.scoreUpAnimPlaying2 = true;
 				gS2.scoreUpPanel2.SetActive(true);
@@ -377,7 +377,7 @@ public class QuickGameScript{
 			{
 				gS2.serviceChangePanel.SetActive(true);
 				gS2.servChangeAnimScript.trigAnim();
-				if (GameScript2.GAMESTATE == 2f)
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					gS2.serviceChangePanel2.SetActive(true);
 					gS2.servChange2AnimScript.trigAnim();
@@ -387,7 +387,7 @@ public class QuickGameScript{
 			{
 				gS2.serviceChangePanel.SetActive(true);
 				gS2.servChangeAnimScript.trigAnim();
-				if (GameScript2.GAMESTATE == 2f)
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					gS2.serviceChangePanel2.SetActive(true);
 					gS2.servChange2AnimScript.trigAnim();
@@ -419,7 +419,7 @@ public class QuickGameScript{
 		{
 			if (!Application.isMobilePlatform && Input.GetMouseButtonUp(0))
 			{
-				if (GameScript2.GAMESTATE == 2f)
+				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					if (gS2.playerServ)
 					{
@@ -444,7 +444,7 @@ public class QuickGameScript{
 				{
 					if (touch2.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Canceled)
 					{
-						if (GameScript2.GAMESTATE == 2f)
+						if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 						{
 							if (gS2.playerServ)
 							{
@@ -479,7 +479,7 @@ public class QuickGameScript{
 				return;
 			}
 		}
-		if (GameScript2.GAMESTATE != 2f && GameScript2.GAMESTATE != 5f)
+		if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING)
 		{
 			gS2.enemyPaddleGWrap.aiMove(gS2.xAccel, gS2.r.velocity,gS2.r.transform.position, gS2.opponentPlayed, gS2.initEnemyPadPos);
 			gS2.enemyPaddle.transform.position = gS2.enemyPaddleG.transform.position;
@@ -495,7 +495,7 @@ public class QuickGameScript{
 			}
 			if (gS2.enPadStrike && !gS2.serv)
 			{
-				if (GameScript2.GAMESTATE != 2f && (!gS2.servShot || gS2.playerServ))
+				if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER && (!gS2.servShot || gS2.playerServ))
 				{
 					gS2.enemyPaddleGWrap.aiBallHit(gS2.playerPaddleGWrap.gameObject.transform.position);
 				}
@@ -515,7 +515,7 @@ public class QuickGameScript{
 			}
 			else if (gS2.serv && !gS2.playerServ)
 			{
-				if (GameScript2.GAMESTATE != 2f)
+				if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_MULTIPLAYER)
 				{
 					if (!gS2.tapped)
 					{

@@ -56,7 +56,7 @@ public class ScorePanelAnimScript : MonoBehaviour
 
 	void Update ()
 	{
-		if(GameScript2.GAMESTATE == 2f) {
+		if(GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 			updateSimple();
 		}
 		else {
@@ -156,7 +156,7 @@ public class ScorePanelAnimScript : MonoBehaviour
 		animProg = 0f;
 		playAnim = true;
 
-		if (GameScript2.GAMESTATE == 2f) {
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 			time1 = 1.5f;
 
 			rt.anchoredPosition3D = pos1.anchoredPos;

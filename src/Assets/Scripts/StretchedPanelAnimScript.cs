@@ -43,7 +43,7 @@ public class StretchedPanelAnimScript : MonoBehaviour
 
 	void Update ()
 	{
-		if(GameScript2.GAMESTATE == 2f) {
+		if(GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 			updateSimple();
 		}
 		else {
@@ -144,7 +144,7 @@ public class StretchedPanelAnimScript : MonoBehaviour
 		animProg = 0f;
 		playAnimInToLeft = true;
 		
-		if (GameScript2.GAMESTATE == 2f) {
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 			time1 = 0.1f;
 			rt.anchoredPosition3D = pos1.anchoredPos;
 			rt.anchorMax = pos1.anchorMax;
@@ -165,7 +165,7 @@ public class StretchedPanelAnimScript : MonoBehaviour
 		animProg = 0f;
 		playAnimOutToRight = true;
 		
-		if (GameScript2.GAMESTATE == 2f) {
+		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 			time1 = 0.1f;
 			rt.anchoredPosition3D = initPanelPos.anchoredPos;
 			rt.anchorMax = initPanelPos.anchorMax;

@@ -114,7 +114,7 @@ public class TrainingScreenScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (GameScript2.GAMESTATE != 5f)
+        if (GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING)
             return;
 
         if (mode == TrainingMode.None)

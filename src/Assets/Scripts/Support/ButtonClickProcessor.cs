@@ -75,7 +75,7 @@ public class ButtonClickProcessor : MonoBehaviour {
     public void quickGameClick() {
         analyticsV3.LogEvent("ButtonClick", "Clicked", "QuickGame", 1);
         audioSource.Play();
-        ChampionshipData.persistData.gameType = 1;
+        ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_SINGLEPLAYER;
         ChampionshipData.persistData.qgPlCountry = new ChampionshipData.GameCountry(0, ChampionshipData.countryRanksLocal [0]);
         animatorQuickgameDiffPanel.SetTrigger(pNameTrigShowFromRight);
         animatorGameSelect.SetTrigger(pNameTrigHideToLeft);
@@ -174,7 +174,7 @@ public class ButtonClickProcessor : MonoBehaviour {
     {
         analyticsV3.LogEvent("ButtonClick", "Clicked", "MultiplayerPlSetupNext", 1);
         audioSource.Play();
-        ChampionshipData.persistData.gameType = 2;
+        ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_MULTIPLAYER;
         SceneManager.LoadScene("game");
     }
     public void mpModeSelectOnlineClick()
@@ -214,7 +214,7 @@ public class ButtonClickProcessor : MonoBehaviour {
     public void championshipClick() {
         analyticsV3.LogEvent("ButtonClick", "Click", "Championship", 1);
         audioSource.Play();
-        ChampionshipData.persistData.gameType = 4;
+        ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_CHAMPIONSHIP;
         animatorPlCountrySelect.SetTrigger(pNameTrigShowFromRight) ;
         animatorGameSelect.SetTrigger(pNameTrigHideToLeft);
         ChampionshipData.createOppCountryList();
@@ -255,7 +255,7 @@ public class ButtonClickProcessor : MonoBehaviour {
         {
             ChampionshipData.persistData.tutorialCompleted = true;
             ChampionshipData.saveData();
-            ChampionshipData.persistData.gameType = 5;
+            ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_TRAINING;
             SceneManager.LoadScene("trainingScene");
         }
 
@@ -272,7 +272,7 @@ public class ButtonClickProcessor : MonoBehaviour {
         {
             ChampionshipData.persistData.tutorialCompleted = true;
             ChampionshipData.saveData();
-            ChampionshipData.persistData.gameType = 5;
+            ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_TRAINING;
             SceneManager.LoadScene("trainingScene");
         }
 
@@ -290,7 +290,7 @@ public class ButtonClickProcessor : MonoBehaviour {
     }
     public void welcomePanelNextClick()
     { 
-        ChampionshipData.persistData.gameType       = 5;
+        ChampionshipData.persistData.gameType       = GameScript2.GAMESTATE_TRAINING;
         TrainingScreenScript.showWelcome            = false;
         SceneManager.LoadScene("trainingScene");
     }
@@ -436,7 +436,7 @@ public class ButtonClickProcessor : MonoBehaviour {
         {
             ChampionshipData.persistData.tutorialCompleted = true;
             ChampionshipData.saveData();
-            ChampionshipData.persistData.gameType = 5;
+            ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_TRAINING;
             SceneManager.LoadScene("trainingScene");
             return;
         }
@@ -454,12 +454,12 @@ public class ButtonClickProcessor : MonoBehaviour {
         }
         if (multLoad) {
             multLoad = false;
-            ChampionshipData.persistData.gameType = 2;
+            ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_MULTIPLAYER;
             UnityEngine.SceneManagement.SceneManager.LoadScene ("game");
             return;
         } else if ( startMatchAfterTraining) {
             startMatchAfterTraining = false;    
-            ChampionshipData.persistData.gameType = 1;
+            ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_SINGLEPLAYER;
             ChampionshipData.persistData.qgPlCountry = new ChampionshipData.GameCountry(0, ChampionshipData.countryRanksLocal [0]);
             ChampionshipData.persistData.quickGameDifficulty = 0;
             animatorQGPlCountrySelectPanel.SetTrigger(pNameTrigShowFromRight);    
