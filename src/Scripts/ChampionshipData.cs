@@ -279,59 +279,59 @@ public class ChampionshipData : MonoBehaviour
 		selectedText.text = stringSelected + countryNames[persistData.plCountry.id];
 		selectSRButton.transform.position = plCountryButs[persistData.plCountry.id].transform.position;
 
-		countryRanksActual [0] = 38;//australia
-		countryRanksActual [1] = 7;//austria
-		countryRanksActual [2] = 19;//brazil
-		countryRanksActual [3] = 1;//china
-		countryRanksActual [4] = 11;//croatia
-		countryRanksActual [5] = 18;//czech
-		countryRanksActual [6] = 17;//denmark
-		countryRanksActual [7] = 8;//france
-		countryRanksActual [8] = 2;//germany
-		countryRanksActual [9] = 6;//hong kong
+		countryRanksActual [CID_AUSTRALIA] = 38;
+		countryRanksActual [CID_AUSTRIA] = 7;
+		countryRanksActual [CID_BRAZIL] = 19;
+		countryRanksActual [CID_CHINA] = 1;
+		countryRanksActual [CID_CROATIA] = 11;
+		countryRanksActual [CID_CZECHREP] = 18;
+		countryRanksActual [CID_DENMARK] = 17;
+		countryRanksActual [CID_FRANCE] = 8;
+		countryRanksActual [CID_GERMANY] = 2;
+		countryRanksActual [CID_HONGKONG] = 6;
 
-		countryRanksActual [10] = 24;//india
-		countryRanksActual [11] = 36;//israel
-		countryRanksActual [12] = 3;//japan
-		countryRanksActual [14] = 41;//netherlands
-		countryRanksActual [15] = 60;//norway
-		countryRanksActual [16] = 13;//poland
-		countryRanksActual [17] = 5;//portugal
-		countryRanksActual [18] = 20;//romania
-		countryRanksActual [19] = 12;//russia
-		countryRanksActual [20] = 29;//singapore
+		countryRanksActual [CID_INDIA] = 24;
+		countryRanksActual [CID_ISRAEL] = 36;
+		countryRanksActual [CID_JAPAN] = 3;
+		countryRanksActual [CID_NETHERLANDS] = 41;
+		countryRanksActual [CID_NORWAY] = 60;
+		countryRanksActual [CID_POLAND] = 13;
+		countryRanksActual [CID_PORTUGAL] = 5;
+		countryRanksActual [CID_ROMANIA] = 20;
+		countryRanksActual [CID_RUSSIA] = 12;
+		countryRanksActual [CID_SINGAPORE] = 29;
 
-		countryRanksActual [13] = 4;//korea rep
-		countryRanksActual [21] = 9;//sweden
-		countryRanksActual [22] = 16;//uk
-		countryRanksActual [23] = 49;//usa
+		countryRanksActual [CID_KOREAREP] = 4;
+		countryRanksActual [CID_SWEDEN] = 9;
+		countryRanksActual [CID_UK] = 16;
+		countryRanksActual [CID_USA] = 49;
 
-		countryRanksLocal [0] = 21;//australia
-		countryRanksLocal [1] = 7;//austria
-		countryRanksLocal [2] = 16;//brazil
-		countryRanksLocal [3] = 1;//china
-		countryRanksLocal [4] = 10;//croatia
-		countryRanksLocal [5] = 15;//czech
-		countryRanksLocal [6] = 14;//denmark
-		countryRanksLocal [7] = 8;//france
-		countryRanksLocal [8] = 2;//germany
-		countryRanksLocal [9] = 6;//hong kong
+		countryRanksLocal [CID_AUSTRALIA] = 21;
+		countryRanksLocal [CID_AUSTRIA] = 7;
+		countryRanksLocal [CID_BRAZIL] = 16;
+		countryRanksLocal [CID_CHINA] = 1;
+		countryRanksLocal [CID_CROATIA] = 10;
+		countryRanksLocal [CID_CZECHREP] = 15;
+		countryRanksLocal [CID_DENMARK] = 14;
+		countryRanksLocal [CID_FRANCE] = 8;
+		countryRanksLocal [CID_GERMANY] = 2;
+		countryRanksLocal [CID_HONGKONG] = 6;
 
-		countryRanksLocal [10] = 18;//india
-		countryRanksLocal [11] = 20;//israel
-		countryRanksLocal [12] = 3;//japan
-		countryRanksLocal [14] = 22;//netherlands
-		countryRanksLocal [15] = 24;//norway
-		countryRanksLocal [16] = 12;//poland
-		countryRanksLocal [17] = 5;//portugal
-		countryRanksLocal [18] = 17;//romania
-		countryRanksLocal [19] = 11;//russia
-		countryRanksLocal [20] = 19;//singapore
+		countryRanksLocal [CID_INDIA] = 18;
+		countryRanksLocal [CID_ISRAEL] = 20;
+		countryRanksLocal [CID_JAPAN] = 3;
+		countryRanksLocal [CID_NETHERLANDS] = 22;
+		countryRanksLocal [CID_NORWAY] = 24;
+		countryRanksLocal [CID_POLAND] = 12;
+		countryRanksLocal [CID_PORTUGAL] = 5;
+		countryRanksLocal [CID_ROMANIA] = 17;
+		countryRanksLocal [CID_RUSSIA] = 11;
+		countryRanksLocal [CID_SINGAPORE] = 19;
 
-		countryRanksLocal [13] = 4;//korea rep
-		countryRanksLocal [21] = 9;//sweden
-		countryRanksLocal [22] = 13;//uk
-		countryRanksLocal [23] = 23;//usa
+		countryRanksLocal [CID_KOREAREP] = 4;
+		countryRanksLocal [CID_SWEDEN] = 9;
+		countryRanksLocal [CID_UK] = 13;
+		countryRanksLocal [CID_USA] = 23;
 	}
 	//-----------------
 	public void setCountryOpponent(int countryID)
