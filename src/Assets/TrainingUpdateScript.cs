@@ -23,35 +23,33 @@ public class TrainingUpdateScript
 	{
 		gS2 = gameScript2;
 		
-		Vector3 initEnemyPadPos = new Vector3(15.0f, 0.0f, 0.0f);
-		Vector3 trainInitEnemyPadPos = new Vector3(12.0f, 0.0f, 0.0f);
-		Vector3 comPostServeVel = new Vector3(50.0f, 0.0f, 0.0f);
-		Vector3 comPostServeVel2 = new Vector3(30.0f, 0.0f, 0.0f);
+		Vector3 plAccelLimit = new Vector3(15.0f, 0.0f, 0.0f);
+		Vector3 plSpinObjAccel = new Vector3(50.0f, 0.0f, 0.0f);
 		
 		DifficultyData tDiffDataTrain = new DifficultyData(2.3f,
 		                                                   2.0f,
-		                                                   initEnemyPadPos,
+		                                                   plAccelLimit,
 		                                                   3.0f,
 		                                                   0.2f,
 		                                                   0.35f,
 		                                                   100.0f,
-		                                                   comPostServeVel,
+		                                                   plSpinObjAccel,
 		                                                   gameScript2);
 		
 		float difficultyScale = ChampionshipData.persistData.quickGameDifficulty / 3.0f;
 		
-		Vector3 trainInitEnemyPadPos2 = new Vector3(Mathf.Lerp(10.0f, 12.0f, difficultyScale), 0.0f, 0.0f);
+		Vector3 enAccelLimit = new Vector3(Mathf.Lerp(10.0f, 12.0f, difficultyScale), 0.0f, 0.0f);
 		
-		Vector3 comPostServeVel3 = new Vector3(Mathf.Lerp(15.0f, 30.0f, difficultyScale), 0.0f, 0.0f);
+		Vector3 enSpinObjAccel = new Vector3(Mathf.Lerp(15.0f, 30.0f, difficultyScale), 0.0f, 0.0f);
 		
 		DifficultyData tDiffDataTrain2 = new DifficultyData(Mathf.Lerp(0.5f, 2.1f, difficultyScale),
 		                                                   Mathf.Lerp(0.5f, 0.7f, difficultyScale),
-		                                                   trainInitEnemyPadPos2,
+		                                                   enAccelLimit,
 		                                                   Mathf.Lerp(1.0f, 1.5f, difficultyScale),
 		                                                   Mathf.Lerp(0.1f, 0.2f, difficultyScale),
 		                                                   Mathf.Lerp(0.55f, 0.45f, difficultyScale),
 		                                                   Mathf.Lerp(20.0f, 170.0f, difficultyScale),
-		                                                   comPostServeVel3,
+		                                                   enSpinObjAccel,
 		                                                   gS2);
 		
 		gS2.playerPaddleGWrap.setDifficultyData(tDiffDataTrain);

@@ -19,8 +19,8 @@ public class QuickGameScript{
     {
         gS2 = gameScript2;
 		
-        Vector3 CamStartOffset = new Vector3(15f, 0f, 0f);
-        Vector3 CamStartPosOffset = new Vector3(50f, 0f, 0f);
+        Vector3 plAccelLimit = new Vector3(15f, 0f, 0f);
+        Vector3 plSpinObjAccel = new Vector3(50f, 0f, 0f);
 		
 
         if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_SINGLEPLAYER)
@@ -32,13 +32,13 @@ public class QuickGameScript{
 		}
 		
 		float percent = ChampionshipData.persistData.quickGameDifficulty / 3.0f;
-		Vector3 opPadDefPos = new Vector3(Mathf.Lerp(10f, 12f, percent), 0, 0);
-		Vector3 opPadDefOffest = new Vector3(Mathf.Lerp(15f, 30f, percent), 0, 0);
-		DifficultyData difdata = new DifficultyData(Mathf.Lerp(0.5f, 1.7f, percent), Mathf.Lerp(0.4f, 0.7f, percent), opPadDefPos, Mathf.Lerp(2f, 5f, percent), Mathf.Lerp(0.15f, 0.17f, percent), Mathf.Lerp(0.45f, 0.45f, percent), Mathf.Lerp(20f, 170f, percent), opPadDefOffest, gS2);
-		DifficultyData plDifdata = new DifficultyData(2.3f, 2f, CamStartOffset, Mathf.Lerp(2f, 5f, percent), 0.17f, 0.45f, 100, CamStartPosOffset, gS2);
+		Vector3 enAccelLimit = new Vector3(Mathf.Lerp(10f, 12f, percent), 0, 0);
+		Vector3 enSpinObjAccel = new Vector3(Mathf.Lerp(15f, 30f, percent), 0, 0);
+		DifficultyData difdata = new DifficultyData(Mathf.Lerp(0.5f, 1.7f, percent), Mathf.Lerp(0.4f, 0.7f, percent), enAccelLimit, Mathf.Lerp(2f, 5f, percent), Mathf.Lerp(0.15f, 0.17f, percent), Mathf.Lerp(0.45f, 0.45f, percent), Mathf.Lerp(20f, 170f, percent), enSpinObjAccel, gS2);
+		DifficultyData plDifdata = new DifficultyData(2.3f, 2f, plAccelLimit, Mathf.Lerp(2f, 5f, percent), 0.17f, 0.45f, 100, plSpinObjAccel, gS2);
 		if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 		{
-			plDifdata = new DifficultyData(2.3f, 2f, CamStartOffset, 3f, 0.17f, 0.45f, 100, CamStartPosOffset, gameScript2);
+			plDifdata = new DifficultyData(2.3f, 2f, plAccelLimit, 3f, 0.17f, 0.45f, 100, plSpinObjAccel, gameScript2);
 			difdata = new DifficultyData(plDifdata, gameScript2);
 		}
 		gS2.playerPaddleGWrap.setDifficultyData(plDifdata);
