@@ -193,14 +193,14 @@ public class TrainingUpdateScript
 			}
 		}
 		
-		bool playerScoreChange = false;
+		bool pointScored = false;
 		
 		if (gS2.netHit) {
 			if (gS2.servShot) {
 				if (!gS2.opponentPlayed) {
 					if (gS2.r.velocity.z < 0) {
 						gS2.opponentScore += 1;
-						playerScoreChange = true;
+						pointScored = true;
 						gS2.playerScoreUp = false;
 					} else {
 						gS2.let = true;
@@ -210,7 +210,7 @@ public class TrainingUpdateScript
 				} else {
 					if (gS2.r.velocity.z > 0) {
 						gS2.playerScore += 1;
-						playerScoreChange = true;
+						pointScored = true;
 						gS2.playerScoreUp = true;
 					} else {
 						gS2.let = true;
@@ -222,13 +222,13 @@ public class TrainingUpdateScript
 				if (gS2.opponentPlayed) {
 					if (gS2.r.velocity.z > 0) {
 						gS2.playerScore += 1;
-						playerScoreChange = true;
+						pointScored = true;
 						gS2.playerScoreUp = true;
 					}
 				} else {
 					if (gS2.r.velocity.z < 0) {
 						gS2.opponentScore += 1;
-						playerScoreChange = true;
+						pointScored = true;
 						gS2.playerScoreUp = false;
 					}
 				}
@@ -239,27 +239,27 @@ public class TrainingUpdateScript
 			if (gS2.opponentPlayed) {
 				if (gS2.bounced && gS2.bounceSide == GameScript2.BounceSide.PLAYER) {
 					gS2.opponentScore += 1;
-					playerScoreChange = true;
+					pointScored = true;
 					gS2.playerScoreUp = false;
 				} else {
 					gS2.playerScore += 1;
-					playerScoreChange = true;
+					pointScored = true;
 					gS2.playerScoreUp = true;
 				}
 			} else {
 				if (gS2.bounced && gS2.bounceSide == GameScript2.BounceSide.OPPONENT) {
 					gS2.playerScore += 1;
-					playerScoreChange = true;
+					pointScored = true;
 					gS2.playerScoreUp = true;
 				} else {
 					gS2.opponentScore += 1;
-					playerScoreChange = true;
+					pointScored = true;
 					gS2.playerScoreUp = false;
 				}
 			}
 		}
 		
-		if (playerScoreChange && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING) {
+		if (pointScored && GameScript2.GAMESTATE != GameScript2.GAMESTATE_TRAINING) {
 			gS2.r.velocity = Vector3.zero;
 			gS2.r.isKinematic = true;
 			
@@ -295,7 +295,7 @@ public class TrainingUpdateScript
 				gS2.scoreup2_opScrText2.text = gS2.opponentScoreText2.text;
 			}
 			
-			if (gS2.playerScore >= ( 11) || gS2.opponentScore >= 11) {
+			if (gS2.playerScore >= 11 || gS2.opponentScore >= 11) {
 				if (Mathf.Abs(gS2.playerScore - gS2.opponentScore) >= 2) {
 					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_SINGLEPLAYER) {
 						gS2.showGameOver();
@@ -330,22 +330,22 @@ public class TrainingUpdateScript
 			gS2.plPadHitDirVec = gS2.playerPaddleG.transform.forward;
 		}
 		
-		bool tapped = false;
+		bool servReleased = false;
 		
 		if (gS2.serv) {
 			if (Input.GetMouseButtonUp(0)) {
 				if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 					if (gS2.playerServ) {
 						if (Input.mousePosition.y < Screen.height / 2.0f) {
-							tapped = true;
+							servReleased = true;
 						}
 					} else {
 						if (Input.mousePosition.y >= Screen.height / 2.0f) {
-							tapped = true;
+							servReleased = true;
 						}
 					}
 				} else {
-					tapped = true;
+					servReleased = true;
 				}
 			}
 			
@@ -354,20 +354,20 @@ public class TrainingUpdateScript
 					if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER) {
 						if (gS2.playerServ) {
 							if (Input.mousePosition.y < Screen.height / 2.0f) {
-								tapped = true;
+								servReleased = true;
 							}
 						} else {
 							if (Input.mousePosition.y >= Screen.height / 2.0f) {
-								tapped = true;
+								servReleased = true;
 							}
 						}
 					} else {
-						tapped = true;
+						servReleased = true;
 					}
 				}
 			}
 			
-			if (tapped && gS2.serv && gS2.tapped && gS2.playerServ) {
+			if (servReleased && gS2.serv && gS2.tapped && gS2.playerServ) {
 				gS2.doServ();
 			}
 		}
@@ -443,7 +443,7 @@ public class TrainingUpdateScript
 						}
 					}
 				} else {
-					if (tapped) {
+					if (servReleased) {
 						gS2.doServ();
 					}
 				}

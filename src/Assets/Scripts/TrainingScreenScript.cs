@@ -88,21 +88,21 @@ public class TrainingScreenScript : MonoBehaviour
         leftServeCube.SetActive(false);
         rightServeCube.SetActive(false);
 
-        RectTransform oppPaddlePanelRT = null;
+        RectTransform panelRT = null;
         if (showWelcome)
         {
-            oppPaddlePanelRT = gS2.trainingWelcomePanel.GetComponent<RectTransform>();
+            panelRT = gS2.trainingWelcomePanel.GetComponent<RectTransform>();
             activePanel = gS2.trainingWelcomePanel;
         }
         else
         {
-            oppPaddlePanelRT = gS2.trainingPaddleMovementPanel.GetComponent<RectTransform>();
+            panelRT = gS2.trainingPaddleMovementPanel.GetComponent<RectTransform>();
             activePanel = gS2.trainingPaddleMovementPanel;
         }
 
 
-		oppPaddlePanelRT.offsetMin = Vector2.zero;
-		oppPaddlePanelRT.offsetMax = Vector2.zero;
+		panelRT.offsetMin = Vector2.zero;
+		panelRT.offsetMax = Vector2.zero;
 
         ChampionshipData.persistData.swapControlsOp = false;
         ChampionshipData.persistData.swapControlsPl = false;
@@ -641,7 +641,6 @@ public class TrainingScreenScript : MonoBehaviour
         }
 
         GameObject currPanel = activePanel;
-        string s = activePanel.name;
         showPanel(getPrevPanel());
         hidePanel(currPanel); //hide last
     }
@@ -674,12 +673,12 @@ public class TrainingScreenScript : MonoBehaviour
         {
             activePanel = panelObj;
 
-            RectTransform oppPaddlePanelRT = panelObj.GetComponent<RectTransform>();
-            oppPaddlePanelRT.offsetMax = Vector2.zero;
-            oppPaddlePanelRT.offsetMin = Vector2.zero;
-            Vector3 v3 = oppPaddlePanelRT.anchoredPosition3D;
+            RectTransform panelRT = panelObj.GetComponent<RectTransform>();
+            panelRT.offsetMax = Vector2.zero;
+            panelRT.offsetMin = Vector2.zero;
+            Vector3 v3 = panelRT.anchoredPosition3D;
             v3.z = 0;
-            oppPaddlePanelRT.anchoredPosition3D = v3;
+            panelRT.anchoredPosition3D = v3;
         }
     }
 
