@@ -833,13 +833,13 @@ public class GameScript2 : MonoBehaviour
 	}
 
 	public void showGameOver(){
-		string s1 = null;
+		string result = null;
 		string trailerName = "_n/a";
 
 		if (playerScore > opponentScore) {
-			s1 = stringPlayerWin;
+			result = stringPlayerWin;
 		} else {
-			s1 = stringPlayerLose;
+			result = stringPlayerLose;
 		}
 
 		string mode=null;
@@ -849,7 +849,7 @@ public class GameScript2 : MonoBehaviour
 		}else if (GAMESTATE == GAMESTATE_MULTIPLAYER) {
 			mode = stringMultplMode;
 		}
-		analyticsV3.LogEvent ("GameCheckPoint", "GameCompleted", mode + s1 + trailerName, 1);
+		analyticsV3.LogEvent ("GameCheckPoint", "GameCompleted", mode + result + trailerName, 1);
 		if (adLoadScript != null && GAMESTATE != GAMESTATE_MULTIPLAYER) {
 			adLoadScript.bannerView.Show ();
 		}
@@ -1135,7 +1135,7 @@ public class GameScript2 : MonoBehaviour
 
 	public Vector3 getPeakBounceDist(){
 		if (!servShot) {
-			float vy1, z;
+			float timeToPeak, z;
 			float peakHeight = 0;
 			float energyBefBounce = 0;
 			float bouncyLoad =0;
@@ -1143,30 +1143,29 @@ public class GameScript2 : MonoBehaviour
 
 			if (r.velocity.y > 0)
 			{
-				vy1 = getTimeForMaxH (r.velocity.y);
+				timeToPeak = getTimeForMaxH (r.velocity.y);
 				peakHeight = r.transform.position.y + getPeakHeight (r.velocity.y);
 				z = peakHeight - tableBounds.max.y - ballBounds.extents.y;
-				vy1 += Mathf.Sqrt (Mathf.Abs (z / (0.5f * GRAV_ACCEL)));
+				timeToPeak += Mathf.Sqrt (Mathf.Abs (z / (0.5f * GRAV_ACCEL)));
 			} else if (r.velocity.y == 0) {
 				z = r.transform.position.y - tableBounds.max.y - ballBounds.extents.y;
-				vy1 = (Mathf.Sqrt (Mathf.Abs (z / (0.5f * GRAV_ACCEL))));
+				timeToPeak = (Mathf.Sqrt (Mathf.Abs (z / (0.5f * GRAV_ACCEL))));
 			} else {
 				z = r.transform.position.y - tableBounds.max.y - ballBounds.extents.y;
-				vy1 = solveQuadEq (-0.5f * GRAV_ACCEL, r.velocity.y, z).y;
+				timeToPeak = solveQuadEq (-0.5f * GRAV_ACCEL, r.velocity.y, z).y;
 			}
 
-			vyAftBounce = r.velocity.y - GRAV_ACCEL * vy1;
+			vyAftBounce = r.velocity.y - GRAV_ACCEL * timeToPeak;
 
-			vy1 += Mathf.Abs (getTimeForMaxH (vyAftBounce * Mathf.Sqrt (BOUNCE)));
+			timeToPeak += Mathf.Abs (getTimeForMaxH (vyAftBounce * Mathf.Sqrt (BOUNCE)));
 
 			float ht = getPeakHeight (r.velocity.y);
 			energyBefBounce = r.mass * GRAV_ACCEL * ht;
 			float tMaxEnergy = energyBefBounce * ((ballPhysic.bounciness + tablePhysic.bounciness) / 2f);
 			bouncyLoad = tMaxEnergy / (r.mass * GRAV_ACCEL);
-			float height1 = bouncyLoad;
-			peakBouncePoint.x = r.velocity.x * vy1 + 0.5f * xAccel * vy1 * vy1;
-			peakBouncePoint.y = height1 - ((ballMR.bounds.min.y - tableBounds.max.y));
-			peakBouncePoint.z = r.velocity.z * vy1;
+			peakBouncePoint.x = r.velocity.x * timeToPeak + 0.5f * xAccel * timeToPeak * timeToPeak;
+			peakBouncePoint.y = bouncyLoad - ((ballMR.bounds.min.y - tableBounds.max.y));
+			peakBouncePoint.z = r.velocity.z * timeToPeak;
 		} else {
 			float t1=0,t2=0,vyAftBounce=0;
 			float z = 0, vyAfterBounce = 0;
@@ -1197,9 +1196,9 @@ public class GameScript2 : MonoBehaviour
 			vyAftBounce = vyAfterBounce - GRAV_ACCEL * t1;
 
 			t2 += getTimeForMaxH (getVertVelAfterBounce (vyAftBounce, tableBounds.max.y + ballBounds.extents.y));
-			float val = getPeakHeight(getVertVelAfterBounce(-vyAfterBounce, tableBounds.max.y + ballBounds.extents.y));
+			float bouncePeakHeight = getPeakHeight(getVertVelAfterBounce(-vyAfterBounce, tableBounds.max.y + ballBounds.extents.y));
 			peakBouncePoint.x = r.velocity.x * t2 + 0.5f * xAccel * t2 * t2;
-			peakBouncePoint.y = val - ((ballMR.bounds.min.y - tableBounds.max.y));
+			peakBouncePoint.y = bouncePeakHeight - ((ballMR.bounds.min.y - tableBounds.max.y));
 			peakBouncePoint.z = r.velocity.z * t2;
 		}
 
@@ -1211,14 +1210,12 @@ public class GameScript2 : MonoBehaviour
 		float energyAfterBounce = r.mass * GRAV_ACCEL * ht;
 		float tMaxEnergy = energyAfterBounce / ((ballPhysic.bounciness + tablePhysic.bounciness) / 3f);
 		float bouncyLoad = tMaxEnergy / (r.mass * GRAV_ACCEL);
-		float value1 = Mathf.Sqrt(bouncyLoad * 2 * GRAV_ACCEL);
-		return value1;
+		return Mathf.Sqrt(bouncyLoad * 2 * GRAV_ACCEL);
 	}
 
 	private float getVertVelBefBounce(float vertVelAftBoun, float atHeight){
-		float value1 = getVertVelBefBounce (vertVelAftBoun);
-		float value2 = Mathf.Sqrt(value1 * value1 - 2 * GRAV_ACCEL * atHeight);
-		return value2;
+		float vertVel = getVertVelBefBounce (vertVelAftBoun);
+		return Mathf.Sqrt(vertVel * vertVel - 2 * GRAV_ACCEL * atHeight);
 	}
 
 	private float getVertVelAfterBounce(float curVel, float posY){
@@ -1228,15 +1225,13 @@ public class GameScript2 : MonoBehaviour
 			float eng1 = r.mass * GRAV_ACCEL * z1;
 			float eng2 = eng1 * ((ballPhysic.bounciness + tablePhysic.bounciness) / 2f);
 			float bouncyLoad2 = eng2 / (r.mass * GRAV_ACCEL);
-			float height3 = getVelForMaxhFromMH(bouncyLoad2);
-			return height3;
+			return getVelForMaxhFromMH(bouncyLoad2);
 		} else if (curVel == 0) {
 			float z1 = posY - tableBounds.max.y - ballBounds.extents.y;
 			float eng1 = r.mass * GRAV_ACCEL * z1;
 			float eng2 = eng1 * ((ballPhysic.bounciness + tablePhysic.bounciness) / 2f);
 			float bouncyLoad2 = eng2 / (r.mass * GRAV_ACCEL);
-			float height3 = getVelForMaxhFromMH(bouncyLoad2);
-			return height3;
+			return getVelForMaxhFromMH(bouncyLoad2);
 		} else {
 			float peakht2First = getPeakHeight (-curVel);
 			float peakht2 = posY + peakht2First - tableBounds.max.y - ballBounds.extents.y;
@@ -1244,8 +1239,7 @@ public class GameScript2 : MonoBehaviour
 			float eng1 = r.mass * GRAV_ACCEL * z1;
 			float eng2 = eng1 * ((ballPhysic.bounciness + tablePhysic.bounciness) / 3f);
 			float bouncyLoad2 = eng2 / (r.mass * GRAV_ACCEL);
-			float height3 = getVelForMaxhFromMH (bouncyLoad2);
-			return height3;
+			return getVelForMaxhFromMH (bouncyLoad2);
 		}
 	}
 
@@ -1319,8 +1313,7 @@ public class GameScript2 : MonoBehaviour
 			exptHeightAtNet = heightAtNet + (tableBounds.max.y - ballBoundsMax.y);
 		}
 
-		float GRAVITY = GRAV_ACCEL;
-		A = 0.5f * GRAVITY * netDist / z - 0.5f * GRAVITY;
+		A = 0.5f * GRAV_ACCEL * netDist / z - 0.5f * GRAV_ACCEL;
 		B = 0;
 		if(ballBoundsMin.y >= tableBounds.max.y)
 		{
@@ -1345,12 +1338,12 @@ public class GameScript2 : MonoBehaviour
 		bVel.x = ((xz.x - 0.5f*xAccel*t_xAxis*t_xAxis)/t_xAxis);
 		if(heightAtNet >= behindHeight)
 		{
-			bVel.y = (exptHeightAtNet + 0.5f*GRAVITY*sol*sol) / sol;
+			bVel.y = (exptHeightAtNet + 0.5f*GRAV_ACCEL*sol*sol) / sol;
 		}else{
 			if(exptHeightAtNet <= -(behindHeight * z/netDist)) {
-				bVel.y = -(-(behindHeight*z/netDist)/2 + 0.5f*GRAVITY*sol*sol) / sol;
+				bVel.y = -(-(behindHeight*z/netDist)/2 + 0.5f*GRAV_ACCEL*sol*sol) / sol;
 			} else {
-				bVel.y = (exptHeightAtNet + 0.5f*GRAVITY*sol*sol) / sol;
+				bVel.y = (exptHeightAtNet + 0.5f*GRAV_ACCEL*sol*sol) / sol;
 			}
 		}
 		return bVel;
@@ -1366,20 +1359,19 @@ public class GameScript2 : MonoBehaviour
 
 	public Vector3 getStrikeVel(float spinVal, bool splitScreenEnStrike)
 	{
-		float dAdjH = minHeightAtNet;
 		float dist =Mathf.Abs(transform.position.z-netBounds.center.z)+maxDistFromNet+minDistFromet/2;
 		Vector3 aimVec = playerPaddleG.transform.forward * dist;
 		if (splitScreenEnStrike) {
 			aimVec=enemyPaddleG.transform.forward * dist * -1;
 		}
 		xAccel = 5*spinVal;
-		float a1 = Mathf.Abs(transform.position.z+aimVec.z-netBounds.center.z);
-		a1 = Mathf.Max(a1, minDistFromet*2);
-		dFromNet.Set(aimVec.x, a1);
+		float zDist = Mathf.Abs(transform.position.z+aimVec.z-netBounds.center.z);
+		zDist = Mathf.Max(zDist, minDistFromet*2);
+		dFromNet.Set(aimVec.x, zDist);
 		if (GAMESTATE == GAMESTATE_MULTIPLAYER) {
 			sVel = getBallVels (netHeight + ballBounds.extents.y * 4, dFromNet, xAccel, transform.position);
 		} else {
-			sVel = getBallVels (dAdjH, dFromNet, xAccel, transform.position);
+			sVel = getBallVels (minHeightAtNet, dFromNet, xAccel, transform.position);
 		}
 		if (splitScreenEnStrike) {
 			sVel.z *= -1;
@@ -1391,7 +1383,7 @@ public class GameScript2 : MonoBehaviour
 	{
 		tServeBallPos = ballSpawnPoint;
 		tServeBallPos.y = transform.position.y;
-		float firstPitchWidthHalf = tableBounds.extents.x / 4, dx=0, dist = minDistFromet;
+		float dx=0, dist = minDistFromet;
 		if (playerServ)
 		{
 			float pt = Mathf.Abs (transform.position.z - netBounds.center.z + dist);
@@ -1451,7 +1443,7 @@ public class GameScript2 : MonoBehaviour
 	{
 		tServeBallPos = ballSpawnPoint;
 		tServeBallPos.y = transform.position.y;
-		float firstPitchWidthHalf = tableBounds.extents.x / 4, dist = minDistFromet;
+		float dist = minDistFromet;
 		if (playerServ)
 		{
 			float pt = Mathf.Abs (transform.position.z - netBounds.center.z + dist);
