@@ -91,7 +91,7 @@ public class SplitScreenMPlayer : MonoBehaviour
 		RectTransform canvRect = gS2.canvasScreenSpace.GetComponent<RectTransform>();
 		float scrnRat = 1;
 		float scrnHeightRat = 1;
-		if(Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
+		if(Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
 		{
 			scrnRat = Screen.width/canvRect.rect.width;
 			gS2.screenMid.x = Screen.width/2f;
@@ -190,8 +190,6 @@ public class SplitScreenMPlayer : MonoBehaviour
 
     private Vector3 getStrikeVel()
     {
-        float atNetHeight = gS2.minHeightAtNet;
-
         float xDist = Mathf.Abs(transform.position.z - gS2.netBounds.center.z) + gS2.maxDistFromNet + gS2.minDistFromet / 2f;
         Vector3 dirVec = gS2.enemyPaddleG.transform.forward * xDist * (-1);
         gS2.xAccel = 5f * gS2.enemyPaddleGWrap.spinVal;
