@@ -65,11 +65,11 @@ public class ChampionshipScript {
 			gS2.gameNumberAnimPending = true;
 			gS2.gameNumPanelGameNumText.text=gS2.round.ToString();
 			if (gS2.playerScore > gS2.opponentScore){
-				gS2.gameWonLoseText.text = "Game Won!";
+				gS2.gameWonLoseText.text = GameScript2.stringGameWon;
 				gS2.playerScoreGame++;
 				gS2.playerScoreGameText.text = gS2.playerScoreGame.ToString();
 			}else{
-				gS2.gameWonLoseText.text = "Game Lost!";
+				gS2.gameWonLoseText.text = GameScript2.stringGameLost;
 				gS2.opponentScoreGame++;
 				gS2.opponentScoreGameText.text = gS2.opponentScoreGame.ToString();
 			}
@@ -87,9 +87,9 @@ public class ChampionshipScript {
 				gS2.audioSourceClap.PlayOneShot (gS2.clapSoundFinal);
 				gS2.playerScoreGame++;			
 				gS2.playerScoreGameText.text = gS2.playerScoreGame.ToString ();			
-				gS2.gameWonLoseText.text = "Game Won!";
+				gS2.gameWonLoseText.text = GameScript2.stringGameWon;
 			} else {
-				gS2.gameWonLoseText.text = "Game Lost!";
+				gS2.gameWonLoseText.text = GameScript2.stringGameLost;
 				gS2.opponentScoreGame++;			
 				gS2.opponentScoreGameText.text = gS2.opponentScoreGame.ToString ();
 			}
@@ -123,7 +123,7 @@ public class ChampionshipScript {
 					}
 				}
 
-				gS2.matchWonLostText.text = "Match Won!";
+				gS2.matchWonLostText.text = GameScript2.stringMatchWon;
 				if (ChampionshipData.persistData.chmpGameNumber < ChampionshipData.persistData.numOppCountries - 1) {
 					ChampionshipData.persistData.chmpGameNumber++;
 					ChampionshipData.persistData.opCountry.set (ChampionshipData.persistData.selectedCountries [ChampionshipData.persistData.numOppCountries - 1 - ChampionshipData.persistData.chmpGameNumber]);
@@ -142,7 +142,7 @@ public class ChampionshipScript {
 				gS2.opFlagButton.GetComponent<Image> ().sprite = gS2.chmpData.flagIcons [ChampionshipData.persistData.opCountry.id].sprite;
 				gS2.matchWonAnimPending = true;
 			} else {
-				gS2.matchWonLostText.text = "Match Lost!";			
+				gS2.matchWonLostText.text = GameScript2.stringMatchLost;			
 				gS2.matchWonAnimPending = true;
 			}
 		}} 
