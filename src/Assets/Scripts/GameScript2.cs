@@ -67,7 +67,7 @@ public class GameScript2 : MonoBehaviour
 	private Vector2 tUpdateVec = Vector2.zero;
 	private float minVertVel;
 	[HideInInspector]
-	public float minDistFromet,maxDistFromNet,minHeightAtNet;
+	public float minDistFromNet,maxDistFromNet,minHeightAtNet;
 	private float dpi;
 
 	[HideInInspector] public bool start;
@@ -209,7 +209,7 @@ public class GameScript2 : MonoBehaviour
 	public Image soundImage, soundImage2;
 
 	public GameObject shadowPlane, ground;
-	public float shadowPlaneTableY, shadowPlaneGroudY;
+	public float shadowPlaneTableY, shadowPlaneGroundY;
 	public GameObject
 		championshipOppCountryPanael,   sharePanel,  gameCountPanel,         matchWonPanel,      gameWonPanel,
 		gameEndMessagePanelQG,          gameEndMessagePanelQG2,              scoreUpPanel,       scoreUpPanel2,
@@ -419,8 +419,8 @@ public class GameScript2 : MonoBehaviour
 		Vector2 tableDimXZ = Vector2.zero;
 		tableDimXZ.Set(tableBounds.extents.x * 2, tableBounds.extents.z * 2);
 
-		minDistFromet = tableBounds.extents.z * 0.2f;
-		maxDistFromNet = tableBounds.extents.z - minDistFromet * 2.5f;
+		minDistFromNet = tableBounds.extents.z * 0.2f;
+		maxDistFromNet = tableBounds.extents.z - minDistFromNet * 2.5f;
 		minHeightAtNet = netHeight + ballBounds.extents.y * 2;
 		padHandHeight = paddleHand.GetComponent<MeshRenderer>().bounds.extents.y * 2;
 		opponentPlayed = false;
@@ -514,7 +514,7 @@ public class GameScript2 : MonoBehaviour
 		shadowPlaneTableY = shadowPlane.transform.position.y;
 		float diff = shadowPlaneTableY - tableBounds.max.y;
 		MeshRenderer mr1 = ground.GetComponent<MeshRenderer> ();
-		shadowPlaneGroudY = mr1.bounds.max.y + diff;
+		shadowPlaneGroundY = mr1.bounds.max.y + diff;
 		qGS.setBallShadow ();
 		#endregion
 
@@ -1352,21 +1352,21 @@ public class GameScript2 : MonoBehaviour
 	public Vector2 getRandDistFromNet(int side, float ballPosX )
 	{
 		float randX = UnityEngine.Random.Range(tableBounds.min.x+ballBounds.extents.x, tableBounds.max.x-ballBounds.extents.x);
-		randPoint.Set(randX-ballPosX, minDistFromet+maxDistFromNet);
+		randPoint.Set(randX-ballPosX, minDistFromNet+maxDistFromNet);
 
 		return randPoint;
 	}
 
 	public Vector3 getStrikeVel(float spinVal, bool splitScreenEnStrike)
 	{
-		float dist =Mathf.Abs(transform.position.z-netBounds.center.z)+maxDistFromNet+minDistFromet/2;
+		float dist =Mathf.Abs(transform.position.z-netBounds.center.z)+maxDistFromNet+minDistFromNet/2;
 		Vector3 aimVec = playerPaddleG.transform.forward * dist;
 		if (splitScreenEnStrike) {
 			aimVec=enemyPaddleG.transform.forward * dist * -1;
 		}
 		xAccel = 5*spinVal;
 		float zDist = Mathf.Abs(transform.position.z+aimVec.z-netBounds.center.z);
-		zDist = Mathf.Max(zDist, minDistFromet*2);
+		zDist = Mathf.Max(zDist, minDistFromNet*2);
 		dFromNet.Set(aimVec.x, zDist);
 		if (GAMESTATE == GAMESTATE_MULTIPLAYER) {
 			sVel = getBallVels (netHeight + ballBounds.extents.y * 4, dFromNet, xAccel, transform.position);
@@ -1383,7 +1383,7 @@ public class GameScript2 : MonoBehaviour
 	{
 		tServeBallPos = ballSpawnPoint;
 		tServeBallPos.y = transform.position.y;
-		float dx=0, dist = minDistFromet;
+		float dx=0, dist = minDistFromNet;
 		if (playerServ)
 		{
 			float pt = Mathf.Abs (transform.position.z - netBounds.center.z + dist);
@@ -1443,7 +1443,7 @@ public class GameScript2 : MonoBehaviour
 	{
 		tServeBallPos = ballSpawnPoint;
 		tServeBallPos.y = transform.position.y;
-		float dist = minDistFromet;
+		float dist = minDistFromNet;
 		if (playerServ)
 		{
 			float pt = Mathf.Abs (transform.position.z - netBounds.center.z + dist);

@@ -231,11 +231,11 @@ public class PaddleWrapper: MGameObject{
 		gS2.xAccel = 5*spinVal;
 		
 		
-		float distHToNet = Mathf.Abs(gS2.transform.position.z-gS2.netBounds.center.z)+gS2.maxDistFromNet+gS2.minDistFromet/2;
+		float distHToNet = Mathf.Abs(gS2.transform.position.z-gS2.netBounds.center.z)+gS2.maxDistFromNet+gS2.minDistFromNet/2;
 		float distXToBounceDest = Mathf.Abs(enPaddlePos.x + bXdestination - gS2.transform.position.x);
 		float distZToBounceDest = Mathf.Sqrt(distHToNet*distHToNet-distXToBounceDest*distXToBounceDest);
 		distZToBounceDest = Mathf.Abs(distZToBounceDest - Mathf.Abs(gS2.netBounds.center.z-gS2.transform.position.z)) ;
-		distZToBounceDest = Mathf.Max(distZToBounceDest,gS2.minDistFromet*2);
+		distZToBounceDest = Mathf.Max(distZToBounceDest,gS2.minDistFromNet*2);
 		distsVec.Set(enPaddlePos.x+bXdestination-gS2.transform.position.x,distZToBounceDest);
 		
 		tf = gS2.getBallVels(gS2.netHeight+gS2.ballBounds.extents.y*4,distsVec,gS2.xAccel,enPaddlePos);

@@ -578,7 +578,7 @@ public class QuickGameScript{
 		else
 		{
 			tShadowPlanePos.x = gS2.transform.position.x;
-			tShadowPlanePos.y = gS2.shadowPlaneGroudY;
+			tShadowPlanePos.y = gS2.shadowPlaneGroundY;
 			tShadowPlanePos.z = gS2.transform.position.z;
 		}
 		gS2.shadowPlane.transform.position = tShadowPlanePos;

@@ -190,12 +190,12 @@ public class SplitScreenMPlayer : MonoBehaviour
 
     private Vector3 getStrikeVel()
     {
-        float xDist = Mathf.Abs(transform.position.z - gS2.netBounds.center.z) + gS2.maxDistFromNet + gS2.minDistFromet / 2f;
+        float xDist = Mathf.Abs(transform.position.z - gS2.netBounds.center.z) + gS2.maxDistFromNet + gS2.minDistFromNet / 2f;
         Vector3 dirVec = gS2.enemyPaddleG.transform.forward * xDist * (-1);
         gS2.xAccel = 5f * gS2.enemyPaddleGWrap.spinVal;
         
         float zDist = Mathf.Abs(gS2.transform.position.z + dirVec.z - gS2.netBounds.center.z);
-        zDist = Mathf.Max(zDist, gS2.minDistFromet * 2);
+        zDist = Mathf.Max(zDist, gS2.minDistFromNet * 2);
         dFromNet.Set(dirVec.x, zDist);
         sVel = gS2.getBallVels(gS2.netHeight + (gS2.ballBounds.extents.y * 4), dFromNet, gS2.xAccel, transform.position);
         sVel.z *= -1; //apply direction using ball from enemy side

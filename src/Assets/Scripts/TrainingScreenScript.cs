@@ -256,12 +256,12 @@ public class TrainingScreenScript : MonoBehaviour
 
     public void aiBallHit(float x)
     {
-        float z = Mathf.Abs(transform.position.z - gS2.netBounds.center.z) + gS2.maxDistFromNet + gS2.minDistFromet / 2f;
+        float z = Mathf.Abs(transform.position.z - gS2.netBounds.center.z) + gS2.maxDistFromNet + gS2.minDistFromNet / 2f;
         float y = Mathf.Sqrt(z * z - x * x);
 
         y = Mathf.Abs(y - Mathf.Abs(gS2.netBounds.center.z - transform.position.z));
 
-        y = Mathf.Max(y, gS2.minDistFromet * 2f);
+        y = Mathf.Max(y, gS2.minDistFromNet * 2f);
 
         distsVec.Set(x, y);
 
