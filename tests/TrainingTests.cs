@@ -36,8 +36,13 @@ public class TrainingTests
         GameScript2 gS2 = start(host);
         Assert.Contains("scene: trainingScene", host.command("show"));
         Assert.Equal(5f, GameScript2.GAMESTATE);
+        RectTransform paddleMovement = gS2.trainingPaddleMovementPanel.GetComponent<RectTransform>();
+        Assert.Equal(new Vector2(-paddleMovement.rect.width, -paddleMovement.rect.height), paddleMovement.offsetMin);
+        Assert.Equal(paddleMovement.offsetMin, paddleMovement.offsetMax);
         host.command("click TrainingScreenScript.nextClick");
         Assert.False(Game.panelShown(host, "trainingWelcomePanel"));
+        Assert.Equal(Vector2.zero, paddleMovement.offsetMin);
+        Assert.Equal(Vector2.zero, paddleMovement.offsetMax);
         host.command("click TrainingScreenScript.nextClick");
         Assert.True(Game.panelShown(host, "trainingPadMoveInstrPanel"));
         Assert.Equal("Tap to start.", gS2.tapInstrPanelText.text);

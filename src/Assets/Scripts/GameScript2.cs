@@ -543,7 +543,8 @@ public class GameScript2 : MonoBehaviour
 			rightShotButObj.SetActive (false);
 
 			Rect panelRect = trainingPaddleMovementPanel.GetComponent<RectTransform> ().rect;
-			trainingPaddleMovementPanel.GetComponent<RectTransform>().rect.Set(-panelRect.width,-panelRect.height,panelRect.width,panelRect.height);
+			trainingPaddleMovementPanel.GetComponent<RectTransform>().offsetMin = new Vector2(-panelRect.width,-panelRect.height);
+			trainingPaddleMovementPanel.GetComponent<RectTransform>().offsetMax = new Vector2(-panelRect.width,-panelRect.height);
 
 			tapPanel.SetActive (false);
 		}
