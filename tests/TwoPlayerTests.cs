@@ -84,6 +84,15 @@ public class TwoPlayerTests
         host.command("hold B 0.3");
         Assert.Equal(0f, far.position.x);
         Assert.InRange(far.rotation.eulerAngles.y, 315f, 359f);
+        Assert.True(gS2.tapped);
+        gS2.prepareServ();
+        Input.touches = new[] { new Touch { position = new Vector2(gS2.screenMid.x - 100f, gS2.screenMid.y + 100f), phase = TouchPhase.Ended } };
+        host.command("wait 0.02");
+        Assert.False(gS2.tapped);
+        Input.touches = new[] { new Touch { position = new Vector2(gS2.screenMid.x + 100f, gS2.screenMid.y + 100f), phase = TouchPhase.Ended } };
+        host.command("wait 0.02");
+        Input.touches = new Touch[0];
+        Assert.True(gS2.tapped);
         host.command("hold Keypad4 0.3");
         Assert.True(far.position.x > 0f);
 

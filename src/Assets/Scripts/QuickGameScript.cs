@@ -140,7 +140,7 @@ public class QuickGameScript{
 			}
 			else if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 			{
-				if (ChampionshipData.persistData.swapControlsPl)
+				if (gS2.playerServ ? ChampionshipData.persistData.swapControlsPl : ChampionshipData.persistData.swapControlsOp)
 				{
 					if (gS2.playerServ)
 					{
@@ -174,7 +174,7 @@ public class QuickGameScript{
 					{
 						if (GameScript2.GAMESTATE == GameScript2.GAMESTATE_MULTIPLAYER)
 						{
-							if (ChampionshipData.persistData.swapControlsPl)
+							if (gS2.playerServ ? ChampionshipData.persistData.swapControlsPl : ChampionshipData.persistData.swapControlsOp)
 							{
 								if (gS2.playerServ ?
 									(touch.position.y < gS2.screenMid.y && touch.position.x < gS2.screenMid.x) : (touch.position.y >= gS2.screenMid.y && touch.position.x >= gS2.screenMid.x))
