@@ -66,11 +66,15 @@ public class QuickGameTests
     [Fact]
     public void PointsGoByWhereTheBallBouncedAndWhoPlayedIt()
     {
-        GameScript2 gS2 = QuickGame.start(Game.atMenu(Game.newFolder()), "quickGameDiffEasy");
+        Host host = Game.atMenu(Game.newFolder());
+        GameScript2 gS2 = QuickGame.start(host, "quickGameDiffEasy");
+        host.command("hold LeftArrow 0.3");
+        Assert.NotEqual(Quaternion.Euler(0f, 0f, 45f), gS2.playerPaddleG.transform.rotation);
         Vector3 fallen = new Vector3(0f, 0.5f, -2f), back = new Vector3(0f, 0f, -3f);
         QuickGame.ballAt(gS2, fallen, back, true, true, GameScript2.BounceSide.PLAYER);
         gS2.qGS.update();
         Assert.Equal(new Vector2(0f, 1f), new Vector2(gS2.playerScore, gS2.opponentScore));
+        Assert.Equal(Quaternion.Euler(0f, 0f, 45f), gS2.playerPaddleG.transform.rotation);
         Assert.Equal("1", gS2.scoreup_oppScrtext.text);
         QuickGame.ballAt(gS2, fallen, back, true, false, GameScript2.BounceSide.NONE);
         gS2.qGS.update();

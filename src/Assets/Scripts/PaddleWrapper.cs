@@ -594,6 +594,6 @@ public class PaddleWrapper: MGameObject{
 		curEnergy = difficultyData.maxEnergy;
 		spinCalcObject.reset();
 		plPadRotY = 0;
-		gS2.enemyPaddleG.transform.rotation = Quaternion.Euler(0,0,45);
+		gameObject.transform.rotation = Quaternion.Euler(0,0,45);
 	}
 }
