@@ -20,6 +20,7 @@ public class TwoPlayerTests
         GameScript2 gS2 = start(host);
         Assert.Equal(2f, GameScript2.GAMESTATE);
         Assert.True(gS2.splitScreenScript.cam2.enabled);
+        Assert.Contains("event ButtonClick/Clicked/MultiplayerOpSetupNext/1", gS2.analyticsV3.hits);
         host.command("press RightArrow");
         host.command("wait 0.3");
         host.command("press RightArrow");

@@ -172,7 +172,7 @@ public class ButtonClickProcessor : MonoBehaviour {
 
     public void mpOpSetupPanelNextClick()
     {
-        analyticsV3.LogEvent("ButtonClick", "Clicked", "MultiplayerPlSetupNext", 1);
+        analyticsV3.LogEvent("ButtonClick", "Clicked", "MultiplayerOpSetupNext", 1);
         audioSource.Play();
         ChampionshipData.persistData.gameType = GameScript2.GAMESTATE_MULTIPLAYER;
         SceneManager.LoadScene("game");
