@@ -167,6 +167,20 @@ public class QuickGameTests
     }
 
     [Fact]
+    public void APaddleThatStoodStillMeetsTheBallInIt()
+    {
+        GameScript2 gS2 = QuickGame.start(Game.atMenu(Game.newFolder()), "quickGameDiffEasy");
+        Vector3 player = gS2.plPadCol.transform.position, computer = gS2.enemyPaddle.transform.position;
+        gS2.prevBallPos = gS2.transform.position = player;
+        Assert.True(gS2.interimCollision(player, player, gS2.plPadColExts));
+        gS2.prevPlPadColPos = player;
+        Assert.True(gS2.interimCollision_plPaddle());
+        gS2.prevBallPos = gS2.transform.position = computer;
+        gS2.prevEnPadPos = computer;
+        Assert.True(gS2.interimCollision_enPaddle());
+    }
+
+    [Fact]
     public void PauseStopsTimeAndShowsTheBannerUntilResumed()
     {
         Host host = Game.atMenu(Game.newFolder());

@@ -1092,7 +1092,7 @@ public class GameScript2 : MonoBehaviour
 
 	public bool interimCollision_plPaddle(){
 		Collider c = plPadColCollider;
-		float dT = (plPadCol.transform.position - prevPlPadColPos).magnitude / (plPadColCollider.bounds.extents.x / 4);
+		float dT = Mathf.Max ((plPadCol.transform.position - prevPlPadColPos).magnitude / (plPadColCollider.bounds.extents.x / 4), Mathf.Epsilon);
 		padExt = c.bounds.extents;
 		for (float t = 0; t <= dT; t ++) {
 			paddleDummyPos = Vector3.Lerp (prevPlPadColPos, plPadCol.transform.position, t / dT);
@@ -1106,7 +1106,7 @@ public class GameScript2 : MonoBehaviour
 		return false;
 	}
 	public bool interimCollision_enPaddle(){
-		float dT = (enemyPaddle.transform.position - prevEnPadPos).magnitude / (enemyPaddleMR.bounds.extents.x / 4);
+		float dT = Mathf.Max ((enemyPaddle.transform.position - prevEnPadPos).magnitude / (enemyPaddleMR.bounds.extents.x / 4), Mathf.Epsilon);
 		padExt = enemyPaddleMR.bounds.extents;
 		for (float t = 0; t <= dT; t ++) {
 			paddleDummyPos = Vector3.Lerp (prevEnPadPos, enemyPaddle.transform.position, t / dT);
@@ -1120,7 +1120,7 @@ public class GameScript2 : MonoBehaviour
 		return false;
 	}
 	public bool interimCollision(Vector3 objPosition, Vector3 objPositionPrev, Vector3 objExtents){ //generic function
-		float dT = (objPosition - objPositionPrev).magnitude / (objExtents.x / 4);
+		float dT = Mathf.Max ((objPosition - objPositionPrev).magnitude / (objExtents.x / 4), Mathf.Epsilon);
 		padExt = objExtents;
 		for (float t = 0; t <= dT; t ++) {
 			tPos_interimcol = Vector3.Lerp (objPositionPrev, objPosition, t / dT);
