@@ -1175,7 +1175,7 @@ public class GameScript2 : MonoBehaviour
 			{
 				t2 = getTimeForMaxH (r.velocity.y);
 				peakHeight = r.transform.position.y + getPeakHeight (r.velocity.y);
-				z = peakHeight - tableBounds.max.y;
+				z = peakHeight - tableBounds.max.y - ballBounds.extents.y;
 				t2 += Mathf.Sqrt (Mathf.Abs (z / (0.5f * GRAV_ACCEL)));
 				vyAfterBounce = getVertVelAfterBounce (r.velocity.y, r.transform.position.y);
 				t1 = getTimeForMaxH (vyAfterBounce) * 2;
